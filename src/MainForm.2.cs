@@ -1,9 +1,7 @@
 using System.IO.Ports;
 using System.Windows.Forms;
-using UartControl;
 using System.Threading;
 using System.Timers;
-using ParamsAnalytical;
 
 namespace A600_CAT1_04_debugger
 {

@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
-using AT_Cmd;
 
 namespace A600_CAT1_04_debugger
 {
@@ -99,7 +98,7 @@ namespace A600_CAT1_04_debugger
         {
             TabPage tab = this.tabParaBoxes.SelectedTab;
             Panel tp;
-            AT_Cmd.AT_Cmd tabbox = null;            
+            AT_Cmd tabbox = null;            
 
             if (uart.port.IsOpen == false)
             {
@@ -116,9 +115,9 @@ namespace A600_CAT1_04_debugger
                     tp = tpc as Panel;
                     foreach(Control item in tp.Controls)
                     {
-                        if(item is AT_Cmd.AT_Cmd)
+                        if(item is AT_Cmd)
                         {
-                            tabbox = item as AT_Cmd.AT_Cmd;
+                            tabbox = item as AT_Cmd;
                         }
                     }
                 }
@@ -139,7 +138,7 @@ namespace A600_CAT1_04_debugger
             TabPage tab = this.tabParaBoxes.SelectedTab;
 
             Panel tp;
-            AT_Cmd.AT_Cmd tabbox = null;    
+            AT_Cmd tabbox = null;    
 
             if (uart.port.IsOpen == false)
             {
@@ -154,9 +153,9 @@ namespace A600_CAT1_04_debugger
                     tp = tpc as Panel;
                     foreach(Control item in tp.Controls)
                     {
-                        if(item is AT_Cmd.AT_Cmd)
+                        if(item is AT_Cmd)
                         {
-                            tabbox = item as AT_Cmd.AT_Cmd;
+                            tabbox = item as AT_Cmd;
                         }
                     }
                 }

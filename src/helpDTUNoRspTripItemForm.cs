@@ -1,0 +1,9 @@
+using System;
+using System.Windows.Forms;
+
+namespace A600_CAT1_04_debugger
+{
+    public class helpDTUNoRspTripItemForm : Form
+    {
+    }
+}
