@@ -229,6 +229,7 @@ namespace A600_CAT1_04_debugger
             // rxlogstate copies the menu check mark, so each click flips both of them together.
             RxBoxHEXShowToolStripMenuItem.Checked = !RxBoxHEXShowToolStripMenuItem.Checked;
             rxlogstate = RxBoxHEXShowToolStripMenuItem.Checked;
+            uart.rcvHexShow = rxlogstate;
         }
     }
 }
