@@ -2,8 +2,565 @@ namespace A600_CAT1_04_debugger
 {
     partial class MainForm
     {
+        private System.Windows.Forms.ToolStripMenuItem 文件ToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem 编辑ToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem VersionToolStripMenuItem;
+
+        #region Windows 窗体设计器生成的代码
+
+        /// <summary>
+        /// 设计器支持所需的方法 - 不要修改
+        /// 使用代码编辑器修改此方法的内容。
+        /// </summary>
         private void InitializeComponent()
         {
+            this.menuStrip1 = new System.Windows.Forms.MenuStrip();
+            this.文件ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.SaveAllParasAsFileTripItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.SaveAllCheckedAsFileTripItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.SaveNetToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.SaveCheckedNetToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.LoadParasFromFileTripItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.编辑ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.IntoCmdSetStrip = new System.Windows.Forms.ToolStripMenuItem();
+            this.设备ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.LoadAllParasTripItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.NowATPwdToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.VersionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.FactoryResetToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.端口设置ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.RxBoxHEXShowToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.FormTopMost = new System.Windows.Forms.ToolStripMenuItem();
+            this.帮助ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpDTUNoRspTripItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.关于ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.tabParaBoxes = new System.Windows.Forms.TabControl();
+            this.UT_Paras = new System.Windows.Forms.TabPage();
+            this.panelUT = new System.Windows.Forms.Panel();
+            this.UT_SelectAll = new System.Windows.Forms.CheckBox();
+            this.UT_unSelectAll = new System.Windows.Forms.Button();
+            this.btUTParaShow = new System.Windows.Forms.Button();
+            this.UART_Paras = new System.Windows.Forms.TabPage();
+            this.panelUART = new System.Windows.Forms.Panel();
+            this.UART_SeletAll = new System.Windows.Forms.CheckBox();
+            this.UART_unSeletAll = new System.Windows.Forms.Button();
+            this.btUARTParaShow = new System.Windows.Forms.Button();
+            this.NET_Paras = new System.Windows.Forms.TabPage();
+            this.panelNET = new System.Windows.Forms.Panel();
+            this.NET_SeletALL = new System.Windows.Forms.CheckBox();
+            this.NET_unSeletALL = new System.Windows.Forms.Button();
+            this.btNETParaShow = new System.Windows.Forms.Button();
+            this.ETH_Paras = new System.Windows.Forms.TabPage();
+            this.panelETH = new System.Windows.Forms.Panel();
+            this.ETH_SeletAll = new System.Windows.Forms.CheckBox();
+            this.ETH_unSeletAll = new System.Windows.Forms.Button();
+            this.btETHParaShow = new System.Windows.Forms.Button();
+            this.MQTT_Paras = new System.Windows.Forms.TabPage();
+            this.panelMQTT = new System.Windows.Forms.Panel();
+            this.MQTT_SeletAll = new System.Windows.Forms.CheckBox();
+            this.MQTT_unSeletAll = new System.Windows.Forms.Button();
+            this.btMQTTParaShow = new System.Windows.Forms.Button();
+            this.SMS_Paras = new System.Windows.Forms.TabPage();
+            this.panelSMS = new System.Windows.Forms.Panel();
+            this.SMS_SeletAll = new System.Windows.Forms.CheckBox();
+            this.SMS_unSeletAll = new System.Windows.Forms.Button();
+            this.btSMSParaShow = new System.Windows.Forms.Button();
+            this.tabPage1 = new System.Windows.Forms.TabPage();
+            this.label2 = new System.Windows.Forms.Label();
+            this.tBoxUpdateFile = new System.Windows.Forms.TextBox();
+            this.btSelectUpdateFile = new System.Windows.Forms.Button();
+            this.btUpdateStart = new System.Windows.Forms.Button();
+            this.button5 = new System.Windows.Forms.Button();
+            this.progressUpdate = new System.Windows.Forms.ProgressBar();
+            this.labelUpdateBFB = new System.Windows.Forms.Label();
+            this.label6 = new System.Windows.Forms.Label();
+            this.txtUpdateURL = new System.Windows.Forms.TextBox();
+            this.btHTTPUpdate = new System.Windows.Forms.Button();
+            this.progressBar1 = new System.Windows.Forms.ProgressBar();
+            this.txtUpdateState = new System.Windows.Forms.TextBox();
+            this.button6 = new System.Windows.Forms.Button();
+            this.guidpage = new System.Windows.Forms.TabPage();
+            this.panel1 = new System.Windows.Forms.Panel();
+            this.btzyguide = new System.Windows.Forms.Button();
+            this.btzyMqttguide = new System.Windows.Forms.Button();
+            this.transmitBox = new System.Windows.Forms.GroupBox();
+            this.labelCmoNum = new System.Windows.Forms.Label();
+            this.combCom = new System.Windows.Forms.ComboBox();
+            this.labelBaud = new System.Windows.Forms.Label();
+            this.combBaud = new System.Windows.Forms.ComboBox();
+            this.label1 = new System.Windows.Forms.Label();
+            this.combData = new System.Windows.Forms.ComboBox();
+            this.label3 = new System.Windows.Forms.Label();
+            this.combStop = new System.Windows.Forms.ComboBox();
+            this.label4 = new System.Windows.Forms.Label();
+            this.combParity = new System.Windows.Forms.ComboBox();
+            this.btSearchDev = new System.Windows.Forms.Button();
+            this.btSearchParas = new System.Windows.Forms.Button();
+            this.btSetParas = new System.Windows.Forms.Button();
+            this.btReset = new System.Windows.Forms.Button();
+            this.btIntoCmd = new System.Windows.Forms.Button();
+            this.tabLog = new System.Windows.Forms.TabControl();
+            this.tabPage3 = new System.Windows.Forms.TabPage();
+            this.txtTxLog = new System.Windows.Forms.TextBox();
+            this.tabPage4 = new System.Windows.Forms.TabPage();
+            this.txtRxLog = new System.Windows.Forms.TextBox();
+            this.manSendtabPage = new System.Windows.Forms.TabPage();
+            this.manSendBox = new System.Windows.Forms.TextBox();
+            this.sendHexChkBox = new System.Windows.Forms.CheckBox();
+            this.btManSend = new System.Windows.Forms.Button();
+            this.labelManSendCnt = new System.Windows.Forms.Label();
+            this.checkBox1 = new System.Windows.Forms.CheckBox();
+            this.mainSendTimeBox = new System.Windows.Forms.TextBox();
+            this.button2 = new System.Windows.Forms.Button();
+            this.button3 = new System.Windows.Forms.Button();
+            this.labelRcvCnt = new System.Windows.Forms.Label();
+            this.button1 = new System.Windows.Forms.Button();
+            this.button4 = new System.Windows.Forms.Button();
+            this.label5 = new System.Windows.Forms.Label();
+            this.linkLabel1 = new System.Windows.Forms.LinkLabel();
+            this.linkLabel2 = new System.Windows.Forms.LinkLabel();
+            this.menuStrip1.SuspendLayout();
+            this.tabParaBoxes.SuspendLayout();
+            this.tabLog.SuspendLayout();
+            this.transmitBox.SuspendLayout();
+            this.SuspendLayout();
+            //
+            // menuStrip1
+            //
+            this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.文件ToolStripMenuItem,
+            this.编辑ToolStripMenuItem,
+            this.设备ToolStripMenuItem,
+            this.端口设置ToolStripMenuItem,
+            this.帮助ToolStripMenuItem});
+            this.menuStrip1.Location = new System.Drawing.Point(0, 0);
+            this.menuStrip1.Name = "menuStrip1";
+            this.menuStrip1.Size = new System.Drawing.Size(1100, 25);
+            this.menuStrip1.Text = "menuStrip1";
+            //
+            // 文件ToolStripMenuItem
+            //
+            this.文件ToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.SaveAllParasAsFileTripItem,
+            this.SaveAllCheckedAsFileTripItem,
+            this.SaveNetToolStripMenuItem,
+            this.SaveCheckedNetToolStripMenuItem,
+            this.LoadParasFromFileTripItem});
+            this.文件ToolStripMenuItem.Name = "文件ToolStripMenuItem";
+            this.文件ToolStripMenuItem.Text = "文件";
+            this.SaveAllParasAsFileTripItem.Name = "SaveAllParasAsFileTripItem";
+            this.SaveAllParasAsFileTripItem.Text = "保存全部参数到文件";
+            this.SaveAllParasAsFileTripItem.Click += new System.EventHandler(this.SaveAllParasAsFileTripItem_Click);
+            this.SaveAllCheckedAsFileTripItem.Name = "SaveAllCheckedAsFileTripItem";
+            this.SaveAllCheckedAsFileTripItem.Text = "保存选中参数到文件";
+            this.SaveAllCheckedAsFileTripItem.Click += new System.EventHandler(this.SaveAllCheckedAsFileTripItem_Click);
+            this.SaveNetToolStripMenuItem.Name = "SaveNetToolStripMenuItem";
+            this.SaveNetToolStripMenuItem.Text = "保存全部参数为远程配置文件";
+            this.SaveNetToolStripMenuItem.Click += new System.EventHandler(this.SaveNetToolStripMenuItem_Click);
+            this.SaveCheckedNetToolStripMenuItem.Name = "SaveCheckedNetToolStripMenuItem";
+            this.SaveCheckedNetToolStripMenuItem.Text = "保存选中参数为远程配置文件";
+            this.SaveCheckedNetToolStripMenuItem.Click += new System.EventHandler(this.SaveCheckedNetToolStripMenuItem_Click);
+            this.LoadParasFromFileTripItem.Name = "LoadParasFromFileTripItem";
+            this.LoadParasFromFileTripItem.Text = "从文件载入参数";
+            this.LoadParasFromFileTripItem.Click += new System.EventHandler(this.LoadParasFromFileTripItem_Click);
+            //
+            // 编辑ToolStripMenuItem
+            //
+            this.编辑ToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.IntoCmdSetStrip});
+            this.编辑ToolStripMenuItem.Name = "编辑ToolStripMenuItem";
+            this.编辑ToolStripMenuItem.Text = "编辑";
+            this.IntoCmdSetStrip.Name = "IntoCmdSetStrip";
+            this.IntoCmdSetStrip.Text = "自定义进入配置模式标志";
+            this.IntoCmdSetStrip.Click += new System.EventHandler(this.IntoCmdSeStrip_Click);
+            //
+            // 设备ToolStripMenuItem
+            //
+            this.设备ToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.LoadAllParasTripItem,
+            this.NowATPwdToolStripMenuItem,
+            this.VersionToolStripMenuItem,
+            this.FactoryResetToolStripMenuItem});
+            this.设备ToolStripMenuItem.Name = "设备ToolStripMenuItem";
+            this.设备ToolStripMenuItem.Text = "设备";
+            this.LoadAllParasTripItem.Name = "LoadAllParasTripItem";
+            this.LoadAllParasTripItem.Text = "读取设备全部参数";
+            this.LoadAllParasTripItem.Click += new System.EventHandler(this.LoadAllParasTripItem_Click);
+            this.NowATPwdToolStripMenuItem.Name = "NowATPwdToolStripMenuItem";
+            this.NowATPwdToolStripMenuItem.Text = "AT指令密码";
+            this.NowATPwdToolStripMenuItem.Click += new System.EventHandler(this.NowATPwdToolStripMenuItem_Click);
+            this.VersionToolStripMenuItem.Name = "VersionToolStripMenuItem";
+            this.VersionToolStripMenuItem.Text = "设备版本号";
+            this.VersionToolStripMenuItem.Click += new System.EventHandler(this.VersionToolStripMenuItem_Click);
+            this.FactoryResetToolStripMenuItem.Name = "FactoryResetToolStripMenuItem";
+            this.FactoryResetToolStripMenuItem.Text = "恢复出厂设置";
+            this.FactoryResetToolStripMenuItem.Click += new System.EventHandler(this.FactoryResetToolStripMenuItem_Click);
+            //
+            // 端口设置ToolStripMenuItem
+            //
+            this.端口设置ToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.RxBoxHEXShowToolStripMenuItem,
+            this.FormTopMost});
+            this.端口设置ToolStripMenuItem.Name = "端口设置ToolStripMenuItem";
+            this.端口设置ToolStripMenuItem.Text = "端口设置";
+            this.RxBoxHEXShowToolStripMenuItem.Name = "RxBoxHEXShowToolStripMenuItem";
+            this.RxBoxHEXShowToolStripMenuItem.Text = "接收区HEX显示";
+            this.RxBoxHEXShowToolStripMenuItem.Click += new System.EventHandler(this.RxBoxHEXShowToolStripMenuItem_Click);
+            this.FormTopMost.Name = "FormTopMost";
+            this.FormTopMost.Text = "窗口置顶";
+            this.FormTopMost.Click += new System.EventHandler(this.FormTopMost_Click);
+            //
+            // 帮助ToolStripMenuItem
+            //
+            this.帮助ToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.helpDTUNoRspTripItem,
+            this.关于ToolStripMenuItem});
+            this.帮助ToolStripMenuItem.Name = "帮助ToolStripMenuItem";
+            this.帮助ToolStripMenuItem.Text = "帮助";
+            this.helpDTUNoRspTripItem.Name = "helpDTUNoRspTripItem";
+            this.helpDTUNoRspTripItem.Text = "设备无响应怎么办？";
+            this.helpDTUNoRspTripItem.Click += new System.EventHandler(this.helpDTUNoRspTripItem_Click);
+            this.关于ToolStripMenuItem.Name = "关于ToolStripMenuItem";
+            this.关于ToolStripMenuItem.Text = "关于 " + version0;
+            //
+            // tabParaBoxes
+            //
+            this.tabParaBoxes.Controls.Add(this.UT_Paras);
+            this.tabParaBoxes.Controls.Add(this.UART_Paras);
+            this.tabParaBoxes.Controls.Add(this.NET_Paras);
+            this.tabParaBoxes.Controls.Add(this.ETH_Paras);
+            this.tabParaBoxes.Controls.Add(this.MQTT_Paras);
+            this.tabParaBoxes.Controls.Add(this.SMS_Paras);
+            this.tabParaBoxes.Controls.Add(this.tabPage1);
+            this.tabParaBoxes.Controls.Add(this.guidpage);
+            this.tabParaBoxes.Location = new System.Drawing.Point(5, 30);
+            this.tabParaBoxes.Name = "tabParaBoxes";
+            this.tabParaBoxes.SelectedIndex = 0;
+            this.tabParaBoxes.Size = new System.Drawing.Size(650, 640);
+            this.tabParaBoxes.KeyUp += new System.Windows.Forms.KeyEventHandler(this.tabParaBoxes_KeyUp);
+            this.InitParaTab(this.UT_Paras, "UT_Paras", "通用参数", this.panelUT, "panelUT", this.UT_SelectAll, "UT_SelectAll", this.UT_unSelectAll, "UT_unSelectAll", this.btUTParaShow, "btUTParaShow");
+            this.InitParaTab(this.UART_Paras, "UART_Paras", "串口参数", this.panelUART, "panelUART", this.UART_SeletAll, "UART_SeletAll", this.UART_unSeletAll, "UART_unSeletAll", this.btUARTParaShow, "btUARTParaShow");
+            this.InitParaTab(this.NET_Paras, "NET_Paras", "网络", this.panelNET, "panelNET", this.NET_SeletALL, "NET_SeletALL", this.NET_unSeletALL, "NET_unSeletALL", this.btNETParaShow, "btNETParaShow");
+            this.InitParaTab(this.ETH_Paras, "ETH_Paras", "TCP/UDP", this.panelETH, "panelETH", this.ETH_SeletAll, "ETH_SeletAll", this.ETH_unSeletAll, "ETH_unSeletAll", this.btETHParaShow, "btETHParaShow");
+            this.InitParaTab(this.MQTT_Paras, "MQTT_Paras", "MQTT", this.panelMQTT, "panelMQTT", this.MQTT_SeletAll, "MQTT_SeletAll", this.MQTT_unSeletAll, "MQTT_unSeletAll", this.btMQTTParaShow, "btMQTTParaShow");
+            this.InitParaTab(this.SMS_Paras, "SMS_Paras", "短信", this.panelSMS, "panelSMS", this.SMS_SeletAll, "SMS_SeletAll", this.SMS_unSeletAll, "SMS_unSeletAll", this.btSMSParaShow, "btSMSParaShow");
+            //
+            // tabPage1
+            //
+            this.tabPage1.Controls.Add(this.label2);
+            this.tabPage1.Controls.Add(this.tBoxUpdateFile);
+            this.tabPage1.Controls.Add(this.btSelectUpdateFile);
+            this.tabPage1.Controls.Add(this.btUpdateStart);
+            this.tabPage1.Controls.Add(this.button5);
+            this.tabPage1.Controls.Add(this.progressUpdate);
+            this.tabPage1.Controls.Add(this.labelUpdateBFB);
+            this.tabPage1.Controls.Add(this.label6);
+            this.tabPage1.Controls.Add(this.txtUpdateURL);
+            this.tabPage1.Controls.Add(this.btHTTPUpdate);
+            this.tabPage1.Controls.Add(this.progressBar1);
+            this.tabPage1.Controls.Add(this.txtUpdateState);
+            this.tabPage1.Controls.Add(this.button6);
+            this.tabPage1.Name = "tabPage1";
+            this.tabPage1.Text = "固件升级";
+            this.label2.Location = new System.Drawing.Point(10, 15);
+            this.label2.Name = "label2";
+            this.label2.Size = new System.Drawing.Size(90, 20);
+            this.label2.Text = "本地升级文件：";
+            this.tBoxUpdateFile.Location = new System.Drawing.Point(100, 12);
+            this.tBoxUpdateFile.Name = "tBoxUpdateFile";
+            this.tBoxUpdateFile.Size = new System.Drawing.Size(420, 21);
+            this.btSelectUpdateFile.Location = new System.Drawing.Point(530, 10);
+            this.btSelectUpdateFile.Name = "btSelectUpdateFile";
+            this.btSelectUpdateFile.Size = new System.Drawing.Size(100, 25);
+            this.btSelectUpdateFile.Text = "选择文件";
+            this.btSelectUpdateFile.Click += new System.EventHandler(this.btSelectUpdateFile_Click);
+            this.btUpdateStart.Location = new System.Drawing.Point(100, 45);
+            this.btUpdateStart.Name = "btUpdateStart";
+            this.btUpdateStart.Size = new System.Drawing.Size(100, 25);
+            this.btUpdateStart.Text = "开始升级";
+            this.btUpdateStart.Click += new System.EventHandler(this.btUpdateStart_Click);
+            this.button5.Location = new System.Drawing.Point(210, 45);
+            this.button5.Name = "button5";
+            this.button5.Size = new System.Drawing.Size(100, 25);
+            this.button5.Text = "停止升级";
+            this.button5.Click += new System.EventHandler(this.button5_Click);
+            this.progressUpdate.Location = new System.Drawing.Point(100, 80);
+            this.progressUpdate.Name = "progressUpdate";
+            this.progressUpdate.Size = new System.Drawing.Size(420, 20);
+            this.labelUpdateBFB.Location = new System.Drawing.Point(530, 82);
+            this.labelUpdateBFB.Name = "labelUpdateBFB";
+            this.labelUpdateBFB.Size = new System.Drawing.Size(60, 20);
+            this.labelUpdateBFB.Text = "0%";
+            this.label6.Location = new System.Drawing.Point(10, 120);
+            this.label6.Name = "label6";
+            this.label6.Size = new System.Drawing.Size(90, 20);
+            this.label6.Text = "HTTP升级链接：";
+            this.txtUpdateURL.Location = new System.Drawing.Point(100, 117);
+            this.txtUpdateURL.Name = "txtUpdateURL";
+            this.txtUpdateURL.Size = new System.Drawing.Size(420, 21);
+            this.btHTTPUpdate.Location = new System.Drawing.Point(530, 115);
+            this.btHTTPUpdate.Name = "btHTTPUpdate";
+            this.btHTTPUpdate.Size = new System.Drawing.Size(100, 25);
+            this.btHTTPUpdate.Text = "HTTP升级";
+            this.btHTTPUpdate.Click += new System.EventHandler(this.btHTTPUpdate_Click);
+            this.progressBar1.Location = new System.Drawing.Point(100, 150);
+            this.progressBar1.Name = "progressBar1";
+            this.progressBar1.Size = new System.Drawing.Size(420, 10);
+            this.txtUpdateState.Location = new System.Drawing.Point(10, 175);
+            this.txtUpdateState.Multiline = true;
+            this.txtUpdateState.Name = "txtUpdateState";
+            this.txtUpdateState.ReadOnly = true;
+            this.txtUpdateState.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.txtUpdateState.Size = new System.Drawing.Size(620, 385);
+            this.button6.Location = new System.Drawing.Point(530, 570);
+            this.button6.Name = "button6";
+            this.button6.Size = new System.Drawing.Size(100, 25);
+            this.button6.Text = "清空日志";
+            this.button6.Click += new System.EventHandler(this.button6_Click);
+            //
+            // guidpage
+            //
+            this.guidpage.Controls.Add(this.panel1);
+            this.guidpage.Name = "guidpage";
+            this.guidpage.Text = "配置向导";
+            this.panel1.Controls.Add(this.btzyguide);
+            this.panel1.Controls.Add(this.btzyMqttguide);
+            this.panel1.Location = new System.Drawing.Point(10, 10);
+            this.panel1.Name = "panel1";
+            this.panel1.Size = new System.Drawing.Size(620, 200);
+            this.btzyguide.Location = new System.Drawing.Point(20, 20);
+            this.btzyguide.Name = "btzyguide";
+            this.btzyguide.Size = new System.Drawing.Size(250, 40);
+            this.btzyguide.Text = "云平台TCP透传配置向导";
+            this.btzyguide.Click += new System.EventHandler(this.btzyguidetcp_Click);
+            this.btzyMqttguide.Location = new System.Drawing.Point(20, 80);
+            this.btzyMqttguide.Name = "btzyMqttguide";
+            this.btzyMqttguide.Size = new System.Drawing.Size(250, 40);
+            this.btzyMqttguide.Text = "云平台MQTT配置向导";
+            this.btzyMqttguide.Click += new System.EventHandler(this.btzyguidemqtt_Click);
+            //
+            // transmitBox
+            //
+            this.transmitBox.Controls.Add(this.labelCmoNum);
+            this.transmitBox.Controls.Add(this.combCom);
+            this.transmitBox.Controls.Add(this.labelBaud);
+            this.transmitBox.Controls.Add(this.combBaud);
+            this.transmitBox.Controls.Add(this.label1);
+            this.transmitBox.Controls.Add(this.combData);
+            this.transmitBox.Controls.Add(this.label3);
+            this.transmitBox.Controls.Add(this.combStop);
+            this.transmitBox.Controls.Add(this.label4);
+            this.transmitBox.Controls.Add(this.combParity);
+            this.transmitBox.Controls.Add(this.btSearchDev);
+            this.transmitBox.Location = new System.Drawing.Point(665, 30);
+            this.transmitBox.Name = "transmitBox";
+            this.transmitBox.Size = new System.Drawing.Size(425, 120);
+            this.transmitBox.Text = "串口设置";
+            this.InitPortRow(this.labelCmoNum, "labelCmoNum", "端口号", this.combCom, "combCom", 10, 20);
+            this.InitPortRow(this.labelBaud, "labelBaud", "波特率", this.combBaud, "combBaud", 215, 20);
+            this.InitPortRow(this.label1, "label1", "数据位", this.combData, "combData", 10, 52);
+            this.InitPortRow(this.label3, "label3", "停止位", this.combStop, "combStop", 215, 52);
+            this.InitPortRow(this.label4, "label4", "校验位", this.combParity, "combParity", 10, 84);
+            this.btSearchDev.Location = new System.Drawing.Point(265, 82);
+            this.btSearchDev.Name = "btSearchDev";
+            this.btSearchDev.Size = new System.Drawing.Size(145, 27);
+            this.btSearchDev.Text = "打开串口";
+            //
+            // btSearchParas, btSetParas, btReset, btIntoCmd
+            //
+            this.InitButton(this.btSearchParas, "btSearchParas", "查询选中参数", 665, 158, new System.EventHandler(this.btSearchParas_Click));
+            this.InitButton(this.btSetParas, "btSetParas", "设置选中参数", 772, 158, new System.EventHandler(this.btSetParas_Click));
+            this.InitButton(this.btReset, "btReset", "重启设备", 879, 158, new System.EventHandler(this.btReset_Click));
+            this.InitButton(this.btIntoCmd, "btIntoCmd", "进入配置模式", 986, 158, new System.EventHandler(this.btIntoCmd_Click));
+            //
+            // tabLog
+            //
+            this.tabLog.Controls.Add(this.tabPage3);
+            this.tabLog.Controls.Add(this.tabPage4);
+            this.tabLog.Controls.Add(this.manSendtabPage);
+            this.tabLog.Location = new System.Drawing.Point(665, 195);
+            this.tabLog.Name = "tabLog";
+            this.tabLog.SelectedIndex = 1;
+            this.tabLog.Size = new System.Drawing.Size(425, 410);
+            this.tabPage3.Controls.Add(this.txtTxLog);
+            this.tabPage3.Name = "tabPage3";
+            this.tabPage3.Text = "发送区";
+            this.txtTxLog.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.txtTxLog.Multiline = true;
+            this.txtTxLog.Name = "txtTxLog";
+            this.txtTxLog.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.tabPage4.Controls.Add(this.txtRxLog);
+            this.tabPage4.Name = "tabPage4";
+            this.tabPage4.Text = "接收区";
+            this.txtRxLog.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.txtRxLog.Multiline = true;
+            this.txtRxLog.Name = "txtRxLog";
+            this.txtRxLog.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.txtRxLog.DoubleClick += new System.EventHandler(this.txtRxLog_DoubleClick);
+            //
+            // manSendtabPage
+            //
+            this.manSendtabPage.Controls.Add(this.manSendBox);
+            this.manSendtabPage.Controls.Add(this.sendHexChkBox);
+            this.manSendtabPage.Controls.Add(this.btManSend);
+            this.manSendtabPage.Controls.Add(this.labelManSendCnt);
+            this.manSendtabPage.Controls.Add(this.checkBox1);
+            this.manSendtabPage.Controls.Add(this.mainSendTimeBox);
+            this.manSendtabPage.Controls.Add(this.button2);
+            this.manSendtabPage.Controls.Add(this.button3);
+            this.manSendtabPage.Name = "manSendtabPage";
+            this.manSendtabPage.Text = "手动发送";
+            this.manSendBox.Location = new System.Drawing.Point(5, 5);
+            this.manSendBox.Multiline = true;
+            this.manSendBox.Name = "manSendBox";
+            this.manSendBox.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.manSendBox.Size = new System.Drawing.Size(405, 250);
+            this.manSendBox.TextChanged += new System.EventHandler(this.manSendBox_TextChanged);
+            this.sendHexChkBox.Location = new System.Drawing.Point(5, 265);
+            this.sendHexChkBox.Name = "sendHexChkBox";
+            this.sendHexChkBox.Size = new System.Drawing.Size(90, 22);
+            this.sendHexChkBox.Text = "HEX发送";
+            this.sendHexChkBox.CheckedChanged += new System.EventHandler(this.sendHexChkBox_CheckedChanged);
+            this.checkBox1.Location = new System.Drawing.Point(100, 265);
+            this.checkBox1.Name = "checkBox1";
+            this.checkBox1.Size = new System.Drawing.Size(110, 22);
+            this.checkBox1.Text = "定时发送(ms)";
+            this.checkBox1.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.mainSendTimeBox.Location = new System.Drawing.Point(215, 265);
+            this.mainSendTimeBox.Name = "mainSendTimeBox";
+            this.mainSendTimeBox.Size = new System.Drawing.Size(70, 21);
+            this.mainSendTimeBox.Text = "1000";
+            this.btManSend.Location = new System.Drawing.Point(310, 262);
+            this.btManSend.Name = "btManSend";
+            this.btManSend.Size = new System.Drawing.Size(100, 27);
+            this.btManSend.Text = "发送";
+            this.btManSend.Click += new System.EventHandler(this.btManSend_Click);
+            this.labelManSendCnt.Location = new System.Drawing.Point(5, 300);
+            this.labelManSendCnt.Name = "labelManSendCnt";
+            this.labelManSendCnt.Size = new System.Drawing.Size(190, 20);
+            this.labelManSendCnt.Text = "发送字节数：0";
+            this.button2.Location = new System.Drawing.Point(200, 297);
+            this.button2.Name = "button2";
+            this.button2.Size = new System.Drawing.Size(100, 27);
+            this.button2.Text = "清空计数";
+            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.button3.Location = new System.Drawing.Point(310, 297);
+            this.button3.Name = "button3";
+            this.button3.Size = new System.Drawing.Size(100, 27);
+            this.button3.Text = "清空发送框";
+            this.button3.Click += new System.EventHandler(this.button3_Click);
+            //
+            // labelRcvCnt, button1, button4, label5, linkLabel1, linkLabel2
+            //
+            this.labelRcvCnt.Location = new System.Drawing.Point(665, 612);
+            this.labelRcvCnt.Name = "labelRcvCnt";
+            this.labelRcvCnt.Size = new System.Drawing.Size(200, 20);
+            this.labelRcvCnt.Text = "接收字节数：0";
+            this.InitButton(this.button1, "button1", "清空接收区", 879, 608, new System.EventHandler(this.button1_Click));
+            this.InitButton(this.button4, "button4", "清空发送区", 986, 608, new System.EventHandler(this.button4_Click));
+            this.label5.Location = new System.Drawing.Point(665, 645);
+            this.label5.Name = "label5";
+            this.label5.Size = new System.Drawing.Size(200, 20);
+            this.label5.Text = "软件版本：" + version0;
+            this.linkLabel1.Location = new System.Drawing.Point(879, 645);
+            this.linkLabel1.Name = "linkLabel1";
+            this.linkLabel1.Size = new System.Drawing.Size(100, 20);
+            this.linkLabel1.Text = "官方网站";
+            this.linkLabel1.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.linkLabel2.Location = new System.Drawing.Point(986, 645);
+            this.linkLabel2.Name = "linkLabel2";
+            this.linkLabel2.Size = new System.Drawing.Size(100, 20);
+            this.linkLabel2.Text = "官方商城";
+            this.linkLabel2.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel2_LinkClicked);
+            //
+            // MainForm
+            //
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+            this.ClientSize = new System.Drawing.Size(1100, 675);
+            this.Controls.Add(this.menuStrip1);
+            this.Controls.Add(this.tabParaBoxes);
+            this.Controls.Add(this.transmitBox);
+            this.Controls.Add(this.btSearchParas);
+            this.Controls.Add(this.btSetParas);
+            this.Controls.Add(this.btReset);
+            this.Controls.Add(this.btIntoCmd);
+            this.Controls.Add(this.tabLog);
+            this.Controls.Add(this.labelRcvCnt);
+            this.Controls.Add(this.button1);
+            this.Controls.Add(this.button4);
+            this.Controls.Add(this.label5);
+            this.Controls.Add(this.linkLabel1);
+            this.Controls.Add(this.linkLabel2);
+            this.MainMenuStrip = this.menuStrip1;
+            this.Name = "MainForm";
+            this.Text = "4G DTU 配置工具";
+            this.Load += new System.EventHandler(this.MainForm_Load);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseDown);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseUp);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseMove);
+            this.menuStrip1.ResumeLayout(false);
+            this.tabParaBoxes.ResumeLayout(false);
+            this.tabLog.ResumeLayout(false);
+            this.transmitBox.ResumeLayout(false);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        #endregion
+
+        // A parameter tab: the scrolling panel that takes the AT_Cmd box, and below it the select-all
+        // check box, the unselect button and the show button.
+        private void InitParaTab(System.Windows.Forms.TabPage tab, string tabName, string text,
+            System.Windows.Forms.Panel panel, string panelName, System.Windows.Forms.CheckBox selectAll, string selectAllName,
+            System.Windows.Forms.Button unSelectAll, string unSelectAllName, System.Windows.Forms.Button paraShow, string paraShowName)
+        {
+            tab.Name = tabName;
+            tab.Text = text;
+            tab.Controls.Add(panel);
+            tab.Controls.Add(selectAll);
+            tab.Controls.Add(unSelectAll);
+            tab.Controls.Add(paraShow);
+            panel.AutoScroll = true;
+            panel.Location = new System.Drawing.Point(3, 3);
+            panel.Name = panelName;
+            panel.Size = new System.Drawing.Size(636, 565);
+            panel.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom
+                | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            selectAll.Location = new System.Drawing.Point(10, 578);
+            selectAll.Name = selectAllName;
+            selectAll.Size = new System.Drawing.Size(80, 22);
+            selectAll.Text = "全选";
+            unSelectAll.Location = new System.Drawing.Point(100, 575);
+            unSelectAll.Name = unSelectAllName;
+            unSelectAll.Size = new System.Drawing.Size(100, 27);
+            unSelectAll.Text = "全不选";
+            paraShow.Location = new System.Drawing.Point(510, 575);
+            paraShow.Name = paraShowName;
+            paraShow.Size = new System.Drawing.Size(120, 27);
+            paraShow.Text = "显示/隐藏参数";
+            paraShow.Click += new System.EventHandler(this.btParaShow_Click);
+        }
+
+        private void InitPortRow(System.Windows.Forms.Label label, string labelName, string text,
+            System.Windows.Forms.ComboBox comb, string combName, int x, int y)
+        {
+            label.Location = new System.Drawing.Point(x, y + 3);
+            label.Name = labelName;
+            label.Size = new System.Drawing.Size(50, 20);
+            label.Text = text;
+            comb.Location = new System.Drawing.Point(x + 55, y);
+            comb.Name = combName;
+            comb.Size = new System.Drawing.Size(140, 21);
+        }
+
+        private void InitButton(System.Windows.Forms.Button button, string name, string text, int x, int y, System.EventHandler click)
+        {
+            button.Location = new System.Drawing.Point(x, y);
+            button.Name = name;
+            button.Size = new System.Drawing.Size(104, 30);
+            button.Text = text;
+            button.Click += click;
         }
     }
 }
