@@ -96,8 +96,6 @@ namespace A600_CAT1_04_debugger
             parity.Items.AddRange(new object[] { "NONE", "ODD", "EVEN" });
             parity.SelectedItem = "NONE";
 
-            // The reading thread wakes this often to see whether the port is being closed.
-            port.ReadTimeout = 100;
             btOpen.Text = "打开串口";
             btOpen.Click += btOpen_Click;
         }
@@ -144,18 +142,25 @@ namespace A600_CAT1_04_debugger
             while (rcvRun)
             {
                 int cnt;
+                // Polled, so that a close stops it within 10 ms: under Mono a Read with a timeout
+                // fails at once, again and again, after the other end of a pty has hung up.
                 try
                 {
-                    cnt = port.Read(buf, 0, buf.Length);
-                }
-                catch (TimeoutException)
-                {
-                    continue;
+                    cnt = Math.Min(port.BytesToRead, buf.Length);
+                    if (cnt > 0)
+                    {
+                        cnt = port.Read(buf, 0, cnt);
+                    }
                 }
                 catch (Exception)
                 {
                     // The device is gone; the port stays open until the user closes it.
                     return;
+                }
+                if (cnt == 0)
+                {
+                    Thread.Sleep(10);
+                    continue;
                 }
 
                 byte[] bytes = new byte[cnt];

@@ -1,8 +1,9 @@
 #!/usr/bin/env python3
 """Stand-in DTU: no device can be had here, so this plays one on a pseudo-terminal.
 
-It speaks the AT protocol of shared/JOBS.md with the parameters of an .at file (stubs/params.at by
-default), prints the terminal's path as its first line and can link that path to --link PATH.
+It speaks the AT protocol of shared/JOBS.md with the parameters of an .at file (by default
+stubs/params.at: the at_info defaults plus the read-only values), prints the terminal's path as its
+first line and can link that path to --link PATH.
 Modes: AT (commands answered), data (everything swallowed; +++ or the UTFLGCFG flag bytes lead back
 to AT mode) and, after AT+UTUPDATE=LOCA, the local update's bootloader (stubs/bootloader.py).
 
