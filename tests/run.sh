@@ -1,0 +1,19 @@
+#!/usr/bin/env bash
+# Builds the program and its tests, then runs the tests under Xvfb against the stand-in DTU.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+gcc -shared -fPIC -o stubs/libptyshim.so stubs/ptyshim.c -ldl
+dotnet build tests/A600_CAT1_04_debugger.Tests.csproj -nologo -v q
+packages=$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: *//')
+runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+set +e
+xvfb-run -a -s "-screen 0 1280x800x24" env LD_PRELOAD="$PWD/stubs/libptyshim.so" MONO_IOMAP=all \
+    mono "$runner" tests/bin/Debug/net48/A600_CAT1_04_debugger.Tests.dll -noshadow -noappdomain 2>&1 | tee /tmp/dtu-tests.log
+rc=${PIPESTATUS[0]}
+set -e
+# The plain closing line: "N passed, N failed".
+sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' /tmp/dtu-tests.log | tail -n 1 |
+    while read -r total errors failed skipped; do
+        echo "$((total - errors - failed - skipped)) passed, $((errors + failed)) failed, $skipped skipped"
+    done
+exit "$rc"
