@@ -590,10 +590,13 @@ namespace A600_CAT1_04_debugger
                     {
                         messagebox_show("超出最大长度！");
                     }
-                    // The file is truncated before writing so a shorter flag leaves no leftover
-                    // characters from the previous one.
-                    tFileStream.SetLength(0);
-                    tFileStream.Write(Encoding.Default.GetBytes(idform.outText), 0, idform.outText.Length);
+                    else
+                    {
+                        // The file is truncated before writing so a shorter flag leaves no leftover
+                        // characters from the previous one.
+                        tFileStream.SetLength(0);
+                        tFileStream.Write(Encoding.Default.GetBytes(idform.outText), 0, idform.outText.Length);
+                    }
                 }
                 else
                 {
