@@ -30,8 +30,7 @@ namespace A600_CAT1_04_debugger
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
             textLabel.Location = new Point(12, 12);
-            textLabel.AutoSize = true;
-            textLabel.MaximumSize = new Size(436, 0);
+            textLabel.Size = new Size(436, TextRenderer.MeasureText(text, Font, new Size(436, 0), TextFormatFlags.WordBreak).Height);
             textLabel.Text = text;
             Controls.Add(textLabel);
 
