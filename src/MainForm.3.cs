@@ -1116,8 +1116,9 @@ namespace A600_CAT1_04_debugger
                 }
 
                 // Further lines are read, up to 5000 ms each, until a line containing OK or ERROR
-                // arrives. Everything read is kept in str for parsing below.
-                while (true)
+                // arrives, unless the final OK came in the first read. Everything read is kept in str
+                // for parsing below.
+                while (str.IndexOf("\r\nOK\r\n", str.LastIndexOf("+HTTPUPDATA:")) < 0)
                 {
                     tstr = uartRxLine(new string[] { "OK", "ERROR" }, 5000);
                     str += tstr;
@@ -1139,17 +1140,16 @@ namespace A600_CAT1_04_debugger
                 len = 0;
                 md5 = "无";
 
-                if (str.IndexOf("+HTTPUPDATA:") > 0)
+                if (str.IndexOf("+HTTPUPDATA:") >= 0)
                 {
                     while (true)
                     {
                         int index;
                         int i;
 
-                        if (str.IndexOf("\r\n") <= 0)
+                        if (str.IndexOf("\r\n") < 0)
                             break;
 
-                        index = str.IndexOf("+HTTPUPDATA:");
                         i = str.IndexOf("\r\n");
 
                         if (i < 0)
@@ -1159,8 +1159,10 @@ namespace A600_CAT1_04_debugger
 
                         str = str.Substring(i + 2);
 
+                        index = tstr.IndexOf("+HTTPUPDATA:");
+
                         if (index < 0)
-                            break;
+                            continue;
 
                         // 12 is the length of "+HTTPUPDATA:", so tstr keeps only the payload of
                         // the line.
@@ -1174,7 +1176,7 @@ namespace A600_CAT1_04_debugger
                             // 9 is the length of ",Version:".
                             temp = tstr.Substring(index + 9); //DTU_V2.0.0,Time:20180726190907\r\n
 
-                            index = tstr.IndexOf(",Time:");
+                            index = temp.IndexOf(",Time:");
 
                             temp = temp.Substring(0, index);    ////DTU_V2.0.0
 
@@ -1188,7 +1190,7 @@ namespace A600_CAT1_04_debugger
                             }
                             ver = ver + "\r\n";
                         }
-                        else if (tstr.IndexOf("DataSize:") > 0)
+                        else if (tstr.IndexOf("DataSize:") >= 0)
                         {
                             string temp;
                             int tlen;
@@ -1201,7 +1203,7 @@ namespace A600_CAT1_04_debugger
 
                             index = tstr.IndexOf(",MD5:");
 
-                            temp = temp.Substring(0, index);    ////148960
+                            temp = temp.Substring(0, temp.IndexOf(",MD5:"));    ////148960
 
                             // Convert.ToInt32 throws if the size field is not a decimal number.
                             tlen = Convert.ToInt32(temp);
@@ -1210,7 +1212,7 @@ namespace A600_CAT1_04_debugger
                             // MD5 seen is kept.
                             len = len + tlen;
 
-                            tmd5 = tstr.Substring(index + 5);
+                            tmd5 = tstr.Substring(index + 5).TrimEnd();
 
                             md5 = tmd5;
                         }
