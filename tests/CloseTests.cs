@@ -43,7 +43,7 @@ public class CloseTests
         Directory.CreateDirectory(dir);
         string file = Path.Combine(dir, "lastSeletedParams.at");
         File.WriteAllText(file, "AT+UART1=9600,8,1,NONE,512,4\r\n");
-        var program = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "A600_CAT1_04_debugger.exe") + "\"")
+        var program = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(App.Bin, "A600_CAT1_04_debugger.exe") + "\"")
         {
             UseShellExecute = false,
             WorkingDirectory = dir,

@@ -14,6 +14,7 @@ using Xunit;
 
 public sealed class App : IDisposable
 {
+    public static readonly string Bin = Path.GetDirectoryName(typeof(App).Assembly.Location);
     public static readonly string Root = FindRoot();
     static Thread uiThread;
     static Form uiHost;
@@ -25,7 +26,7 @@ public sealed class App : IDisposable
 
     static string FindRoot()
     {
-        string d = AppDomain.CurrentDomain.BaseDirectory;
+        string d = Bin;
         while (!File.Exists(Path.Combine(d, "stubs", "dtu.py")))
         {
             d = Path.GetDirectoryName(d.TrimEnd('/'));
