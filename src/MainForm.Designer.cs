@@ -525,8 +525,6 @@ namespace A600_CAT1_04_debugger
             panel.Location = new System.Drawing.Point(3, 3);
             panel.Name = panelName;
             panel.Size = new System.Drawing.Size(636, 565);
-            panel.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom
-                | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             selectAll.Location = new System.Drawing.Point(10, 578);
             selectAll.Name = selectAllName;
             selectAll.Size = new System.Drawing.Size(80, 22);
