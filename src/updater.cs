@@ -52,8 +52,8 @@ namespace A600_CAT1_04_debugger
         {
             Dbg_cb("正在查找设备...\r\n");
 
-            // The first search may reach the device before it has left AT mode; rxBytesLine passes over
-            // the lines without "BOOT:" (the OK of AT+UTUPDATE=LOCA).
+            // The first search may reach the device before its bootloader runs, so it is sent again;
+            // rxBytesLine passes over the lines without "BOOT:" (the OK of AT+UTUPDATE=LOCA).
             for (int i = 0; i < 5; i++)
             {
                 string rsp = request(0x01, Encoding.UTF8.GetBytes(code + version), 1000);
