@@ -93,10 +93,24 @@ public sealed class App : IDisposable
         uiHost.Invoke(a);
     }
 
-    /// <summary>Runs a handler of MainForm on the UI thread without waiting (it may open a modal dialog).</summary>
-    public void Post(string method, object arg = null)
+    /// <summary>Runs on the UI thread without waiting (for what opens a modal dialog).</summary>
+    public void Async(Action a)
     {
-        uiHost.BeginInvoke((Action)(() => Call(method, this, arg ?? EventArgs.Empty)));
+        uiHost.BeginInvoke(a);
+    }
+
+    /// <summary>Runs a handler of MainForm on the UI thread without waiting (it may open a modal dialog).</summary>
+    public void Post(string method, object sender = null)
+    {
+        uiHost.BeginInvoke((Action)(() => Call(method, sender ?? Form, EventArgs.Empty)));
+    }
+
+    /// <summary>The Text of a control of MainForm, read on the UI thread.</summary>
+    public string Text(string control)
+    {
+        string text = null;
+        Ui(() => text = Get<Control>(control).Text);
+        return text;
     }
 
     /// <summary>Calls a private method of MainForm on the UI thread and returns its result.</summary>
@@ -163,7 +177,8 @@ public sealed class App : IDisposable
     {
         Form mb = WaitForm(f => f.GetType().Name == "MessageBoxForm", timeout);
         string text = (string)mb.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mb);
-        Click(mb, b => b.DialogResult == answer);
+        // Mono's message box buttons carry no DialogResult: they are told apart by their text.
+        Click(mb, b => b.Text == answer.ToString());
         WaitGone(mb);
         return text;
     }
