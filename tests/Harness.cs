@@ -183,6 +183,37 @@ public sealed class App : IDisposable
         return text;
     }
 
+    /// <summary>Answers the next input dialog (DialogForm) with text, or cancels it when text is null.</summary>
+    public static void Input(string text)
+    {
+        var d = WaitForm<DialogForm>();
+        d.Invoke((Action)(() =>
+        {
+            if (text != null)
+            {
+                Find<TextBox>(d, t => true).Text = text;
+            }
+            Find<Button>(d, b => b.Text == (text == null ? "取消" : "确定")).PerformClick();
+        }));
+        WaitGone(d);
+    }
+
+    /// <summary>Answers a guide step (form_switch titled title): fills its rows in order, then presses button.</summary>
+    public static void Step(string title, string button, params string[] values)
+    {
+        var f = WaitForm(x => x is form_switch && x.Text == title);
+        f.Invoke((Action)(() =>
+        {
+            var boxes = f.Controls.Cast<Control>().Where(c => c is TextBox || c is ComboBox).ToList();
+            for (int i = 0; i < values.Length; i++)
+            {
+                boxes[i].Text = values[i];
+            }
+        }));
+        Click(f, button);
+        WaitGone(f);
+    }
+
     /// <summary>Clicks the first button of a window that matches, on that window's thread.</summary>
     public static void Click(Form f, Func<Button, bool> match)
     {
