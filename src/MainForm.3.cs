@@ -288,7 +288,7 @@ namespace A600_CAT1_04_debugger
                 if (File.Exists(saveFileDialog.FileName)) File.Delete(saveFileDialog.FileName);
 
                 tFileStream = new FileStream(saveFileDialog.FileName, FileMode.OpenOrCreate);
-                tFileStream.Write(Encoding.Default.GetBytes(tstr), 0, tstr.Length);
+                tFileStream.Write(Encoding.Default.GetBytes(tstr), 0, Encoding.Default.GetByteCount(tstr));
                 tFileStream.Close();
                 tFileStream.Dispose();
             }
@@ -314,7 +314,7 @@ namespace A600_CAT1_04_debugger
                 if (File.Exists(saveFileDialog.FileName)) File.Delete(saveFileDialog.FileName);
 
                 tFileStream = new FileStream(saveFileDialog.FileName, FileMode.OpenOrCreate);
-                tFileStream.Write(Encoding.Default.GetBytes(tstr), 0, tstr.Length);
+                tFileStream.Write(Encoding.Default.GetBytes(tstr), 0, Encoding.Default.GetByteCount(tstr));
                 tFileStream.Close();
                 tFileStream.Dispose();
             }
@@ -689,7 +689,7 @@ namespace A600_CAT1_04_debugger
             if (File.Exists(lastSeletedParamsfile)) File.Delete(lastSeletedParamsfile);
 
             tFileStream = new FileStream(lastSeletedParamsfile, FileMode.OpenOrCreate);
-            tFileStream.Write(Encoding.Default.GetBytes(str), 0, str.Length);
+            tFileStream.Write(Encoding.Default.GetBytes(str), 0, Encoding.Default.GetByteCount(str));
             tFileStream.Close();
             tFileStream.Dispose();
 

@@ -42,6 +42,33 @@ namespace A600_CAT1_04_debugger
             public string dev_key = "";
         }
 
+        // Mono's ControlAccessibleObject keeps every state it has once seen (Focusable, Focused), so the
+        // worker of LoadAllParasTripItem_Click, which waits for None while the wait dialog disables the
+        // form, could wait for ever. The form's states are worked out afresh at each read instead.
+        protected override AccessibleObject CreateAccessibilityInstance()
+        {
+            return new FormAccessibleObject(this);
+        }
+
+        class FormAccessibleObject : Control.ControlAccessibleObject
+        {
+            public FormAccessibleObject(Control owner) : base(owner)
+            {
+            }
+
+            public override AccessibleStates State
+            {
+                get
+                {
+                    AccessibleStates state = AccessibleStates.None;
+                    if (Owner.Focused) state |= AccessibleStates.Focused;
+                    if (Owner.CanFocus) state |= AccessibleStates.Focusable;
+                    if (!Owner.Visible) state |= AccessibleStates.Invisible;
+                    return state;
+                }
+            }
+        }
+
         public class Aliyunguidemqtt_cfg_paras
         {
         }

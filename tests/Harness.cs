@@ -183,6 +183,18 @@ public sealed class App : IDisposable
         return text;
     }
 
+    /// <summary>Answers Mono's open or save file dialog with a path.</summary>
+    public static void FileDialog(string path)
+    {
+        Form f = WaitForm(x => x.GetType().Namespace == "System.Windows.Forms" && Find<ComboBox>(x, c => c.DropDownStyle == ComboBoxStyle.DropDown) != null);
+        f.Invoke((Action)(() =>
+        {
+            Find<ComboBox>(f, c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+            Find<Button>(f, b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
+        }));
+        WaitGone(f);
+    }
+
     /// <summary>Answers the next input dialog (DialogForm) with text, or cancels it when text is null.</summary>
     public static void Input(string text)
     {
