@@ -354,7 +354,7 @@ namespace A600_CAT1_04_debugger
         private void btzyguidetcp_Click(object sender, EventArgs e)
         {
             int finish_f = intoCmdModeCheck();
-            if (finish_f <= 0)
+            if (finish_f <= 0 || finish_f == 0xff)
             {
                 return; //还未成功进入AT指令模式
             }
@@ -697,7 +697,7 @@ namespace A600_CAT1_04_debugger
         private void btzyguidemqtt_Click(object sender, EventArgs e)
         {
             int finish_f = intoCmdModeCheck();
-            if (finish_f <= 0)
+            if (finish_f <= 0 || finish_f == 0xff)
             {
                 return; //还未成功进入AT指令模式
             }

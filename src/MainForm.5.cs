@@ -9,24 +9,7 @@ namespace A600_CAT1_04_debugger
         const int inq_wait_time = 1000;
         const int set_wait_time = 1000;
 
-        // 泽耀云TCP向导的参数，再次进入向导时用来填充各步骤
-        public class zyguidetcp_cfg_paras
-        {
-            public string APN = "CMNET";
-            public int cfg_ch = 0;
-            public string baud = "115200";
-            public string databits = "8";
-            public string stopbits = "1";
-            public string paritybits = "无校验";
-            public string paklen = "1024";
-            public string paktim = "4";
-            public string user_name = "";
-            public string dev_num = "";
-            public string dev_key = "";
-            public bool heart_en = false;
-        }
-
-        // 泽耀云MQTT向导的参数
+        // 云平台MQTT向导的参数，再次进入向导时用来填充各步骤
         public class zyguidemqtt_cfg_paras
         {
             public string APN = "CMNET";
@@ -40,6 +23,12 @@ namespace A600_CAT1_04_debugger
             public string user_name = "";
             public string dev_num = "";
             public string dev_key = "";
+        }
+
+        // 云平台TCP向导的参数：MQTT向导的参数加上心跳包开关
+        public class zyguidetcp_cfg_paras : zyguidemqtt_cfg_paras
+        {
+            public bool heart_en = false;
         }
 
         // Mono's ControlAccessibleObject keeps every state it has once seen (Focusable, Focused), so the

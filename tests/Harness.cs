@@ -281,12 +281,14 @@ public sealed class App : IDisposable
 
     public void Dispose()
     {
+        // Dialogs left open by a failed test are closed on their own threads.
+        foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x != uiHost && x != Form).ToList())
+        {
+            f.BeginInvoke((Action)(() => f.Close()));
+        }
+        Until(() => Application.OpenForms.Cast<Form>().All(x => x == uiHost || x == Form || !x.Visible), 5000);
         Ui(() =>
         {
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x != uiHost).ToList())
-            {
-                f.Hide();
-            }
             var uart = Get<UartControl>("uart");
             if (uart.port.IsOpen)
             {
