@@ -102,8 +102,23 @@ public sealed class App : IDisposable
     /// <summary>Runs a handler of MainForm on the UI thread without waiting (it may open a modal dialog).</summary>
     public void Post(string method, object sender = null)
     {
-        uiHost.BeginInvoke((Action)(() => Call(method, sender ?? Form, EventArgs.Empty)));
+        // A handler posted while the last one is still in a closing dialog's loop would run inside it.
+        Until(() => posted == 0, 20000);
+        Interlocked.Increment(ref posted);
+        uiHost.BeginInvoke((Action)(() =>
+        {
+            try
+            {
+                Call(method, sender ?? Form, EventArgs.Empty);
+            }
+            finally
+            {
+                Interlocked.Decrement(ref posted);
+            }
+        }));
     }
+
+    static int posted;
 
     /// <summary>The Text of a control of MainForm, read on the UI thread.</summary>
     public string Text(string control)
@@ -164,7 +179,8 @@ public sealed class App : IDisposable
             }
             Thread.Sleep(50);
         }
-        throw new TimeoutException("no such window");
+        throw new TimeoutException("no such window; open: " + string.Join(", ",
+            Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + (x.Visible ? "" : "(hidden)") + " " + x.Text)));
     }
 
     public static T WaitForm<T>(int timeout = 20000) where T : Form

@@ -6,8 +6,16 @@ gcc -shared -fPIC -o stubs/libptyshim.so stubs/ptyshim.c -ldl
 dotnet build tests/A600_CAT1_04_debugger.Tests.csproj -nologo -v q
 packages=$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: *//')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+# An X server of its own, on a free display, ready before the tests start.
+n=90
+while [ -e /tmp/.X$n-lock ]; do n=$((n + 1)); done
+Xvfb :$n -screen 0 1280x800x24 -nolisten tcp >/dev/null 2>&1 &
+xvfb=$!
+trap 'kill $xvfb' EXIT
+export DISPLAY=:$n
+for _ in $(seq 150); do xdotool getdisplaygeometry >/dev/null 2>&1 && break; sleep 0.2; done
 set +e
-xvfb-run -a -s "-screen 0 1280x800x24" env LD_PRELOAD="$PWD/stubs/libptyshim.so" MONO_IOMAP=all \
+env LD_PRELOAD="$PWD/stubs/libptyshim.so" MONO_IOMAP=all \
     mono "$runner" tests/bin/Debug/net48/A600_CAT1_04_debugger.Tests.dll -noshadow -noappdomain 2>&1 | tee /tmp/dtu-tests.log
 rc=${PIPESTATUS[0]}
 set -e
