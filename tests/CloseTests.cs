@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Xunit;
@@ -14,16 +15,19 @@ public class CloseTests
     [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, byte[] ev);
     [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
 
-    static void CloseWindow(string title)
+    static string[] Windows(string title)
     {
-        string id = "";
-        Assert.True(App.Until(() =>
-        {
-            var p = Process.Start(new ProcessStartInfo("xdotool", "search --name \"" + title + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            id = p.StandardOutput.ReadLine();
-            p.WaitForExit();
-            return !string.IsNullOrEmpty(id);
-        }, 30000));
+        var p = Process.Start(new ProcessStartInfo("xdotool", "search --name \"" + title + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+        string[] ids = p.StandardOutput.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+        p.WaitForExit();
+        return ids;
+    }
+
+    // Closes the window titled title that came after the ones in before (the other tests' windows).
+    static void CloseWindow(string title, string[] before)
+    {
+        string id = null;
+        Assert.True(App.Until(() => (id = Windows(title).Except(before).FirstOrDefault()) != null, 30000));
         IntPtr display = XOpenDisplay(null);
         var ev = new byte[192];
         BitConverter.GetBytes(33).CopyTo(ev, 0);                       // type: ClientMessage
@@ -43,14 +47,25 @@ public class CloseTests
         Directory.CreateDirectory(dir);
         string file = Path.Combine(dir, "lastSeletedParams.at");
         File.WriteAllText(file, "AT+UART1=9600,8,1,NONE,512,4\r\n");
+        string[] before = Windows("DTU");
         var program = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(App.Bin, "A600_CAT1_04_debugger.exe") + "\"")
         {
             UseShellExecute = false,
             WorkingDirectory = dir,
         });
-        Thread.Sleep(3000);
-        CloseWindow("DTU");
-        Assert.True(program.WaitForExit(30000));
+        try
+        {
+            Thread.Sleep(3000);
+            CloseWindow("DTU", before);
+            Assert.True(program.WaitForExit(30000));
+        }
+        finally
+        {
+            if (!program.HasExited)
+            {
+                program.Kill();
+            }
+        }
         string saved = File.ReadAllText(file);
         Assert.Contains("AT+UART1=9600,8,1,NONE,512,4\r\n", saved);
         Assert.Contains("AT+UTWKMODE=CFG\r\n", saved);

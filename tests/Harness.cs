@@ -34,6 +34,9 @@ public sealed class App : IDisposable
         return d;
     }
 
+    [System.Runtime.InteropServices.DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(string name);
+    [System.Runtime.InteropServices.DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+
     // One UI thread for the whole run: Mono's Windows Forms keeps to the thread that started it.
     static void StartUi()
     {
@@ -41,6 +44,17 @@ public sealed class App : IDisposable
         {
             return;
         }
+        // Mono's Windows Forms opens the display once and for all; under load a first connection can be refused.
+        Until(() =>
+        {
+            IntPtr display = XOpenDisplay(null);
+            if (display == IntPtr.Zero)
+            {
+                return false;
+            }
+            XCloseDisplay(display);
+            return true;
+        }, 10000);
         uiThread = new Thread(() =>
         {
             uiHost = new Form { ShowInTaskbar = false, Opacity = 0 };

@@ -11,13 +11,15 @@ n=90
 while [ -e /tmp/.X$n-lock ]; do n=$((n + 1)); done
 Xvfb :$n -screen 0 1280x800x24 -nolisten tcp >/dev/null 2>&1 &
 xvfb=$!
-trap 'kill $xvfb' EXIT
+# A crash would leave the stand-ins that the tests started.
+trap 'kill $xvfb; pkill -f "$PWD/stubs/dtu.py" || true' EXIT
 export DISPLAY=:$n
 for _ in $(seq 150); do xdotool getdisplaygeometry >/dev/null 2>&1 && break; sleep 0.2; done
 set +e
 env LD_PRELOAD="$PWD/stubs/libptyshim.so" MONO_IOMAP=all \
-    mono "$runner" tests/bin/Debug/net48/A600_CAT1_04_debugger.Tests.dll -noshadow -noappdomain 2>&1 | tee /tmp/dtu-tests.log
-rc=${PIPESTATUS[0]}
+    mono "$runner" tests/bin/Debug/net48/A600_CAT1_04_debugger.Tests.dll -noshadow -noappdomain -verbose > /tmp/dtu-tests.log 2>&1
+rc=$?
+cat /tmp/dtu-tests.log
 set -e
 # The plain closing line: "N passed, N failed".
 sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' /tmp/dtu-tests.log | tail -n 1 |
