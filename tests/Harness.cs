@@ -147,6 +147,10 @@ public sealed class App : IDisposable
     {
         MethodInfo m = typeof(MainForm).GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
         object res = null;
+        if (uiHost.InvokeRequired)
+        {
+            Until(() => posted == 0, 20000);
+        }
         Ui(() => { res = m.Invoke(m.IsStatic ? null : Form, args); });
         return res;
     }
