@@ -319,7 +319,7 @@ namespace A600_CAT1_04_debugger
                             break;
                         }
                     }
-                    if (finish_f > 0)
+                    if (finish_f == 1)
                     {
                         break;
                     }

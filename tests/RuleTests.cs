@@ -117,15 +117,19 @@ public class RuleTests
     {
         using (var app = new App())
         {
-            // Port closed: "+++" gets no answer.
+            // Port closed: "+++" gets no answer, so each of the five forms is sent 10 times first.
             app.Post("btzyguidetcp_Click");
             Assert.StartsWith("进入运维模式失败", App.Message(DialogResult.No, 30000));
+            string forms = string.Concat(Enumerable.Range(1, 5).SelectMany(n => Enumerable.Repeat("\r\n" + string.Concat(Enumerable.Repeat("+++", n)) + "\r\n", 10)));
+            Assert.Equal(forms, app.Text("txtTxLog"));
             System.Threading.Thread.Sleep(1000);
             Assert.False(Application.OpenForms.Cast<Form>().Any(f => f is form_switch && f.Visible));
 
+            // The stand-in answers the first form: the check stops there.
             app.OpenPort();
             app.Post("btzyguidetcp_Click");
             App.Step("选择运营商APN", "中国移动");
+            Assert.Equal(forms + "\r\n+++\r\n", app.Text("txtTxLog"));
             var step = App.WaitForm(f => f is form_switch && f.Text == "选择通讯端口");
             step.Invoke((Action)(() => step.Close()));
             System.Threading.Thread.Sleep(500);
