@@ -323,10 +323,10 @@ public sealed class App : IDisposable
         Until(() => Application.OpenForms.Cast<Form>().All(x => x == uiHost || x == Form || !x.Visible), 5000);
         Ui(() =>
         {
-            var uart = Get<UartControl>("uart");
-            if (uart.port.IsOpen)
+            // Closed as the user closes it, so that the reading thread has stopped before the form goes.
+            if (Get<UartControl>("uart").port.IsOpen)
             {
-                uart.port.Close();
+                Get<Button>("btSearchDev").PerformClick();
             }
             Form.Dispose();
         });

@@ -17,15 +17,16 @@ export DISPLAY=:$n
 for _ in $(seq 150); do xdotool getdisplaygeometry >/dev/null 2>&1 && break; sleep 0.2; done
 set +e
 # The program shows dialogs from worker threads (message boxes, the version dialog); now and then Mono's
-# Windows Forms crashes in native code on that, or cannot open the display. Such a run is tried again.
+# Windows Forms crashes in native code on that, hangs in the X11 driver (a run takes about 2 minutes; one
+# still running after 10 is ended), or cannot open the display. Such a run is tried again.
 for try in 1 2 3; do
-    env LD_PRELOAD="$PWD/stubs/libptyshim.so" MONO_IOMAP=all \
+    env LD_PRELOAD="$PWD/stubs/libptyshim.so" MONO_IOMAP=all timeout 600 \
         mono "$runner" tests/bin/Debug/net48/A600_CAT1_04_debugger.Tests.dll -noshadow -noappdomain -verbose > /tmp/dtu-tests.log 2>&1
     rc=$?
     cat /tmp/dtu-tests.log
     pkill -f "$PWD/stubs/dtu.py"
-    grep -q -e 'Native Crash Reporting' -e 'Could not open display' /tmp/dtu-tests.log || break
-    echo "== Mono crashed or could not open the display (try $try); the tests run again =="
+    [ "$rc" -eq 124 ] || grep -q -e 'Native Crash Reporting' -e 'Could not open display' /tmp/dtu-tests.log || break
+    echo "== Mono crashed, hung or could not open the display (try $try); the tests run again =="
 done
 set -e
 # The plain closing line: "N passed, N failed".
