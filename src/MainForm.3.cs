@@ -429,6 +429,7 @@ namespace A600_CAT1_04_debugger
 			FileStream tFileStream = new FileStream(fileName, FileMode.Open);
 			if (tFileStream.Length == 0)
 			{
+				tFileStream.Close();
 				messagebox_show("文件为空！");
 			}
 			else
@@ -802,6 +803,8 @@ namespace A600_CAT1_04_debugger
                 }
                 else
                 {
+                    // As above, the timer is stopped so the message is not repeated on every tick.
+                    mainSendTimer.Enabled = false;
                     messagebox_show("要发送的内容含有非HEX字符，每两个HEX字符空一格！");
                 }
             }
@@ -1189,7 +1192,7 @@ namespace A600_CAT1_04_debugger
                             }
                             else
                             {
-                                ver = ver + "/n" + "    " + temp;
+                                ver = ver + "    " + temp;
                             }
                             ver = ver + "\r\n";
                         }

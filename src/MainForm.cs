@@ -188,11 +188,11 @@ namespace A600_CAT1_04_debugger
 
         private void NowATPwdToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // The entry box is prefilled with "123456". The dialog result is not checked, so
-            // nowATPwd is overwritten with outText however the dialog is closed.
+            // The entry box is prefilled with "123456". nowATPwd takes outText only when the
+            // dialog is confirmed.
             DialogForm dialog = new DialogForm("AT指令密码修改", "请输入当前设备的AT指令密码：", "123456");
-            dialog.ShowDialog();
-            nowATPwd = dialog.outText;
+            if (dialog.ShowDialog() == DialogResult.OK)
+                nowATPwd = dialog.outText;
         }
 
         private void FactoryResetToolStripMenuItem_Click(object sender, EventArgs e)

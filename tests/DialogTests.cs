@@ -15,7 +15,7 @@ public class DialogTests
             Assert.Equal("888888", app.Get<string>("nowATPwd"));
             app.Post("NowATPwdToolStripMenuItem_Click");
             App.Input(null);
-            Assert.Equal("", app.Get<string>("nowATPwd"));
+            Assert.Equal("888888", app.Get<string>("nowATPwd"));
 
             string flag = Path.Combine(app.Dir, "intocmdflg.ini");
             app.Post("IntoCmdSeStrip_Click");

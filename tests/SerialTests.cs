@@ -93,6 +93,17 @@ public class SerialTests
                 app.Get<CheckBox>("checkBox1").Checked = true;
             });
             Assert.Equal("请输入十进制数数", App.Message());
+
+            // Hex that is not hex: one message, and the timer stops.
+            app.Ui(() =>
+            {
+                app.Get<CheckBox>("sendHexChkBox").Checked = true;
+                app.Get<TextBox>("manSendBox").Text = "4G";
+                app.Get<TextBox>("mainSendTimeBox").Text = "200";
+                app.Get<CheckBox>("checkBox1").Checked = true;
+            });
+            Assert.Equal("要发送的内容含有非HEX字符，每两个HEX字符空一格！", App.Message());
+            Assert.Throws<System.TimeoutException>(() => App.Message(DialogResult.OK, 1000));
         }
     }
 
