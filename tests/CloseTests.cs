@@ -10,10 +10,8 @@ using Xunit;
 // window as a window manager would (WM_DELETE_WINDOW).
 public class CloseTests
 {
-    [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(string name);
     [DllImport("libX11.so.6")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
     [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, byte[] ev);
-    [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
 
     static string[] Windows(string title)
     {
@@ -28,7 +26,7 @@ public class CloseTests
     {
         string id = null;
         Assert.True(App.Until(() => (id = Windows(title).Except(before).FirstOrDefault()) != null, 30000));
-        IntPtr display = XOpenDisplay(null);
+        IntPtr display = App.XOpenDisplay(null);
         var ev = new byte[192];
         BitConverter.GetBytes(33).CopyTo(ev, 0);                       // type: ClientMessage
         BitConverter.GetBytes(display.ToInt64()).CopyTo(ev, 24);       // display
@@ -37,7 +35,7 @@ public class CloseTests
         BitConverter.GetBytes(32).CopyTo(ev, 48);                      // format
         BitConverter.GetBytes(XInternAtom(display, "WM_DELETE_WINDOW", false).ToInt64()).CopyTo(ev, 56);
         XSendEvent(display, new IntPtr(long.Parse(id)), false, IntPtr.Zero, ev);
-        XCloseDisplay(display);
+        App.XCloseDisplay(display);
     }
 
     [Fact]

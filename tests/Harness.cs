@@ -34,8 +34,8 @@ public sealed class App : IDisposable
         return d;
     }
 
-    [System.Runtime.InteropServices.DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(string name);
-    [System.Runtime.InteropServices.DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+    [System.Runtime.InteropServices.DllImport("libX11.so.6")] internal static extern IntPtr XOpenDisplay(string name);
+    [System.Runtime.InteropServices.DllImport("libX11.so.6")] internal static extern int XCloseDisplay(IntPtr display);
 
     // One UI thread for the whole run: Mono's Windows Forms keeps to the thread that started it.
     static void StartUi()
