@@ -24,7 +24,7 @@ namespace A600_CAT1_04_debugger
 		/// Screen coordinates are used instead of e.Location because the form moves under the
 		/// cursor, which would shift client coordinates.
 		/// </summary>
-		private void Form1_MouseDown(object sender, MouseEventArgs e)
+		private void MainForm_MouseDown(object sender, MouseEventArgs e)
         {
             mouseDown = true;
 
@@ -34,11 +34,11 @@ namespace A600_CAT1_04_debugger
             mousePx = Control.MousePosition.X;
             mousePy = Control.MousePosition.Y;
         }
-        private void Form1_MouseUp(object sender, MouseEventArgs e)
+        private void MainForm_MouseUp(object sender, MouseEventArgs e)
         {
             mouseDown = false;    
         }
-        private void Form1_MouseMove(object sender, MouseEventArgs e)
+        private void MainForm_MouseMove(object sender, MouseEventArgs e)
         {
             if (mouseDown)
             {
@@ -700,12 +700,12 @@ namespace A600_CAT1_04_debugger
             Environment.Exit(0);
         }
 
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void linkLabelSite_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             System.Diagnostics.Process.Start("www.vendor-site.example");
         }
 
-        private void linkLabel2_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void linkLabelShop_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             System.Diagnostics.Process.Start("http://shop.vendor-store.example");
         }
@@ -815,20 +815,20 @@ namespace A600_CAT1_04_debugger
             }
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void btClearSendCnt_Click(object sender, EventArgs e)
         {
             manSendCnt = 0;
             labelManSendCnt.Text = "发送字节数：" + manSendCnt;
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btClearRcv_Click(object sender, EventArgs e)
         {
             uart.rcvDataDelete();
             rcvCnt = 0;
             update.UpdateText(labelRcvCnt, "接收字节数：" + rcvCnt);
         }
 
-        private void button3_Click(object sender, EventArgs e)
+        private void btClearSendBox_Click(object sender, EventArgs e)
         {
             manSendBox.Text = "";
         }
@@ -858,9 +858,9 @@ namespace A600_CAT1_04_debugger
             th.Start();
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void timedSendChkBox_CheckedChanged(object sender, EventArgs e)
         {
-            if (checkBox1.Checked)
+            if (timedSendChkBox.Checked)
             {
                 int t = 0;
 
@@ -871,7 +871,7 @@ namespace A600_CAT1_04_debugger
                 catch
                 {
                     messagebox_show("请输入十进制数数");
-                    checkBox1.Checked = !checkBox1.Checked;
+                    timedSendChkBox.Checked = !timedSendChkBox.Checked;
                 }
 
                 if (t == 0)
@@ -893,7 +893,7 @@ namespace A600_CAT1_04_debugger
             }
         }
 
-        private void button4_Click(object sender, EventArgs e)
+        private void btClearTxLog_Click(object sender, EventArgs e)
         {
             uart.txBox.Text = "";
         }
@@ -1019,7 +1019,7 @@ namespace A600_CAT1_04_debugger
         th.Start();            
         }
 
-        private void button5_Click(object sender, EventArgs e)
+        private void btUpdateStop_Click(object sender, EventArgs e)
         {
             if (device_update != null)
             {
@@ -1073,7 +1073,7 @@ namespace A600_CAT1_04_debugger
             }
         }
 
-        private void button6_Click(object sender, EventArgs e)
+        private void btClearUpdateState_Click(object sender, EventArgs e)
         {
             txtUpdateState.Text = "";
         }

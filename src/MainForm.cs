@@ -39,11 +39,11 @@ namespace A600_CAT1_04_debugger
 
         private ComboBox combParity;
 
-        private Label label4;
+        private Label labelParity;
 
         private ComboBox combStop;
 
-        private Label label3;
+        private Label labelStop;
 
         private ComboBox combData;
 
@@ -53,17 +53,17 @@ namespace A600_CAT1_04_debugger
 
         private ComboBox combCom;
 
-        private Label label1;
+        private Label labelData;
 
-        private Label labelCmoNum;
+        private Label labelComNum;
 
         private TabControl tabLog;
 
-        private TabPage tabPage3;
+        private TabPage txLogtabPage;
 
         private TextBox txtTxLog;
 
-        private TabPage tabPage4;
+        private TabPage rxLogtabPage;
 
         private TextBox txtRxLog;
 
@@ -107,8 +107,8 @@ namespace A600_CAT1_04_debugger
         private ToolStripMenuItem IntoCmdSetStrip;
         private string nowATPwd;
         private ToolStripMenuItem NowATPwdToolStripMenuItem;
-        private LinkLabel linkLabel1;
-        private LinkLabel linkLabel2;
+        private LinkLabel linkLabelSite;
+        private LinkLabel linkLabelShop;
         private UartControl uart;
         AT_Cmd.at_cmd_info[] at_info;
 
@@ -132,17 +132,17 @@ namespace A600_CAT1_04_debugger
         string lastSeletedParamsfile;
         Label labelRcvCnt;
         int rcvCnt;
-        private Label label5;
+        private Label labelVersion;
         UartControl.ControlUpdate update;
 
-        private Button button2;
-        private Button button1;
-        private Button button3;
+        private Button btClearSendCnt;
+        private Button btClearRcv;
+        private Button btClearSendBox;
         private ToolStripMenuItem FactoryResetToolStripMenuItem;
         private ToolStripMenuItem RxBoxHEXShowToolStripMenuItem;
         private TextBox mainSendTimeBox;
-        private CheckBox checkBox1;
-        private Button button4;
+        private CheckBox timedSendChkBox;
+        private Button btClearTxLog;
 
         DialogForm admstateform;
         bool mouseDown;
@@ -155,20 +155,20 @@ namespace A600_CAT1_04_debugger
         private Button btSMSParaShow;
         private Panel panelSMS;
         private CheckBox SMS_SeletAll;
-        private TabPage tabPage1;
+        private TabPage updatetabPage;
         private ProgressBar progressUpdate;
         private ProgressBar progressBar1;
         private TextBox txtUpdateState;
-        private Label label2;
+        private Label labelUpdateFile;
         private Button btSelectUpdateFile;
         private TextBox tBoxUpdateFile;
         private Button btUpdateStart;
         private Label labelUpdateBFB;
-        private Label label6;
+        private Label labelUpdateURL;
         private Button btHTTPUpdate;
         private TextBox txtUpdateURL;
-        private Button button6;
-        private Button button5;
+        private Button btClearUpdateState;
+        private Button btUpdateStop;
         private ToolStripMenuItem SaveNetToolStripMenuItem;
         private ToolStripMenuItem SaveCheckedNetToolStripMenuItem;
 
@@ -178,7 +178,7 @@ namespace A600_CAT1_04_debugger
         private TabPage guidpage;
         private Button btzyMqttguide;
         private Button btzyguide;
-        private Panel panel1;
+        private Panel panelGuide;
         private Button btOneNetguide;
         private Button btAliyunguide;
         zyguidetcp_cfg_paras zyguidetcp_paras;

@@ -23,10 +23,10 @@ public class SerialTests
             Assert.Equal("发送字节数：12", app.Text("labelManSendCnt"));
             Assert.True(App.Until(() => app.Text("labelRcvCnt") != "接收字节数：0"));
 
-            app.Ui(() => app.Get<Button>("button1").PerformClick());
+            app.Ui(() => app.Get<Button>("btClearRcv").PerformClick());
             Assert.Equal("", app.Text("txtRxLog"));
             Assert.Equal("接收字节数：0", app.Text("labelRcvCnt"));
-            app.Ui(() => app.Get<Button>("button4").PerformClick());
+            app.Ui(() => app.Get<Button>("btClearTxLog").PerformClick());
             Assert.Equal("", app.Text("txtTxLog"));
 
             app.Ui(() => app.Get<Button>("btSearchDev").PerformClick());
@@ -61,7 +61,7 @@ public class SerialTests
             Assert.StartsWith("未设置过进入配置模式的标志", App.Message());
             app.Call("saveIntoCmdFlgWhenLoad", new object[] { new[] { "3C2D3E" } });
             Assert.Equal("3C2D3E", File.ReadAllText(Path.Combine(app.Dir, "intocmdflg.ini")));
-            app.Call("button1_Click", app.Form, System.EventArgs.Empty);
+            app.Call("btClearRcv_Click", app.Form, System.EventArgs.Empty);
             app.Post("btIntoCmd_Click");
             Assert.True(App.Until(() => app.Text("txtRxLog").Contains("Entry at mode")));
             Assert.Contains("+UTWKMODE:WORK", app.Query("AT+UTWKMODE=?"));
@@ -78,10 +78,10 @@ public class SerialTests
             {
                 app.Get<TextBox>("manSendBox").Text = "AT+NETCSQ=?\r\n";
                 app.Get<TextBox>("mainSendTimeBox").Text = "200";
-                app.Get<CheckBox>("checkBox1").Checked = true;
+                app.Get<CheckBox>("timedSendChkBox").Checked = true;
             });
             Assert.True(App.Until(() => app.Text("labelManSendCnt") == "发送字节数：" + (13 * 3)));
-            app.Ui(() => app.Get<CheckBox>("checkBox1").Checked = false);
+            app.Ui(() => app.Get<CheckBox>("timedSendChkBox").Checked = false);
             string count = app.Text("labelManSendCnt");
             System.Threading.Thread.Sleep(600);
             Assert.Equal(count, app.Text("labelManSendCnt"));
@@ -90,7 +90,7 @@ public class SerialTests
             app.Async(() =>
             {
                 app.Get<TextBox>("mainSendTimeBox").Text = "abc";
-                app.Get<CheckBox>("checkBox1").Checked = true;
+                app.Get<CheckBox>("timedSendChkBox").Checked = true;
             });
             Assert.Equal("请输入十进制数数", App.Message());
 
@@ -100,7 +100,7 @@ public class SerialTests
                 app.Get<CheckBox>("sendHexChkBox").Checked = true;
                 app.Get<TextBox>("manSendBox").Text = "4G";
                 app.Get<TextBox>("mainSendTimeBox").Text = "200";
-                app.Get<CheckBox>("checkBox1").Checked = true;
+                app.Get<CheckBox>("timedSendChkBox").Checked = true;
             });
             Assert.Equal("要发送的内容含有非HEX字符，每两个HEX字符空一格！", App.Message());
             Assert.Throws<System.TimeoutException>(() => App.Message(DialogResult.OK, 1000));
