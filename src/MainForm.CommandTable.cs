@@ -18,7 +18,7 @@ public partial class MainForm : System.Windows.Forms.Form
         rxlogstate = false;
         // This is a bare file name, so it resolves against the process's current working
         // directory. That directory is not always the folder that holds the executable.
-        lastSeletedParamsfile = "lastSeletedParams.at";
+        lastSelectedParamsfile = "lastSeletedParams.at";
         mouseDown = false;
         manSendCnt = 0;
         // The Timer type is written out in full because both System.Threading and System.Timers
@@ -648,8 +648,8 @@ public partial class MainForm : System.Windows.Forms.Form
         // so both of those can read them without a null check.
         zyguidetcp_paras = new MainForm.zyguidetcp_cfg_paras();
         zyguidemqtt_paras = new MainForm.zyguidemqtt_cfg_paras();
-        btAliyunguide_paras = new MainForm.Aliyunguidemqtt_cfg_paras();
-        btOneNetguide_paras = new MainForm.OneNetguidemqtt_cfg_paras();
+        aliyunguide_paras = new MainForm.Aliyunguidemqtt_cfg_paras();
+        oneNetguide_paras = new MainForm.OneNetguidemqtt_cfg_paras();
 
         // The InitializeComponent() call is required for Windows Forms designer support.
         InitializeComponent();

@@ -42,28 +42,28 @@ namespace A600_CAT1_04_debugger
             this.btUTParaShow = new System.Windows.Forms.Button();
             this.UART_Paras = new System.Windows.Forms.TabPage();
             this.panelUART = new System.Windows.Forms.Panel();
-            this.UART_SeletAll = new System.Windows.Forms.CheckBox();
-            this.UART_unSeletAll = new System.Windows.Forms.Button();
+            this.UART_SelectAll = new System.Windows.Forms.CheckBox();
+            this.UART_unSelectAll = new System.Windows.Forms.Button();
             this.btUARTParaShow = new System.Windows.Forms.Button();
             this.NET_Paras = new System.Windows.Forms.TabPage();
             this.panelNET = new System.Windows.Forms.Panel();
-            this.NET_SeletALL = new System.Windows.Forms.CheckBox();
-            this.NET_unSeletALL = new System.Windows.Forms.Button();
+            this.NET_SelectAll = new System.Windows.Forms.CheckBox();
+            this.NET_unSelectAll = new System.Windows.Forms.Button();
             this.btNETParaShow = new System.Windows.Forms.Button();
             this.ETH_Paras = new System.Windows.Forms.TabPage();
             this.panelETH = new System.Windows.Forms.Panel();
-            this.ETH_SeletAll = new System.Windows.Forms.CheckBox();
-            this.ETH_unSeletAll = new System.Windows.Forms.Button();
+            this.ETH_SelectAll = new System.Windows.Forms.CheckBox();
+            this.ETH_unSelectAll = new System.Windows.Forms.Button();
             this.btETHParaShow = new System.Windows.Forms.Button();
             this.MQTT_Paras = new System.Windows.Forms.TabPage();
             this.panelMQTT = new System.Windows.Forms.Panel();
-            this.MQTT_SeletAll = new System.Windows.Forms.CheckBox();
-            this.MQTT_unSeletAll = new System.Windows.Forms.Button();
+            this.MQTT_SelectAll = new System.Windows.Forms.CheckBox();
+            this.MQTT_unSelectAll = new System.Windows.Forms.Button();
             this.btMQTTParaShow = new System.Windows.Forms.Button();
             this.SMS_Paras = new System.Windows.Forms.TabPage();
             this.panelSMS = new System.Windows.Forms.Panel();
-            this.SMS_SeletAll = new System.Windows.Forms.CheckBox();
-            this.SMS_unSeletAll = new System.Windows.Forms.Button();
+            this.SMS_SelectAll = new System.Windows.Forms.CheckBox();
+            this.SMS_unSelectAll = new System.Windows.Forms.Button();
             this.btSMSParaShow = new System.Windows.Forms.Button();
             this.updatetabPage = new System.Windows.Forms.TabPage();
             this.labelUpdateFile = new System.Windows.Forms.Label();
@@ -81,7 +81,7 @@ namespace A600_CAT1_04_debugger
             this.btClearUpdateState = new System.Windows.Forms.Button();
             this.guidpage = new System.Windows.Forms.TabPage();
             this.panelGuide = new System.Windows.Forms.Panel();
-            this.btzyguide = new System.Windows.Forms.Button();
+            this.btzyTcpguide = new System.Windows.Forms.Button();
             this.btzyMqttguide = new System.Windows.Forms.Button();
             this.transmitBox = new System.Windows.Forms.GroupBox();
             this.labelComNum = new System.Windows.Forms.Label();
@@ -172,7 +172,7 @@ namespace A600_CAT1_04_debugger
             this.编辑ToolStripMenuItem.Text = "编辑";
             this.IntoCmdSetStrip.Name = "IntoCmdSetStrip";
             this.IntoCmdSetStrip.Text = "自定义进入配置模式标志";
-            this.IntoCmdSetStrip.Click += new System.EventHandler(this.IntoCmdSeStrip_Click);
+            this.IntoCmdSetStrip.Click += new System.EventHandler(this.IntoCmdSetStrip_Click);
             //
             // 设备ToolStripMenuItem
             //
@@ -239,11 +239,11 @@ namespace A600_CAT1_04_debugger
             this.tabParaBoxes.Size = new System.Drawing.Size(650, 640);
             this.tabParaBoxes.KeyUp += new System.Windows.Forms.KeyEventHandler(this.tabParaBoxes_KeyUp);
             this.InitParaTab(this.UT_Paras, "UT_Paras", "通用参数", this.panelUT, "panelUT", this.UT_SelectAll, "UT_SelectAll", this.UT_unSelectAll, "UT_unSelectAll", this.btUTParaShow, "btUTParaShow");
-            this.InitParaTab(this.UART_Paras, "UART_Paras", "串口参数", this.panelUART, "panelUART", this.UART_SeletAll, "UART_SeletAll", this.UART_unSeletAll, "UART_unSeletAll", this.btUARTParaShow, "btUARTParaShow");
-            this.InitParaTab(this.NET_Paras, "NET_Paras", "网络", this.panelNET, "panelNET", this.NET_SeletALL, "NET_SeletALL", this.NET_unSeletALL, "NET_unSeletALL", this.btNETParaShow, "btNETParaShow");
-            this.InitParaTab(this.ETH_Paras, "ETH_Paras", "TCP/UDP", this.panelETH, "panelETH", this.ETH_SeletAll, "ETH_SeletAll", this.ETH_unSeletAll, "ETH_unSeletAll", this.btETHParaShow, "btETHParaShow");
-            this.InitParaTab(this.MQTT_Paras, "MQTT_Paras", "MQTT", this.panelMQTT, "panelMQTT", this.MQTT_SeletAll, "MQTT_SeletAll", this.MQTT_unSeletAll, "MQTT_unSeletAll", this.btMQTTParaShow, "btMQTTParaShow");
-            this.InitParaTab(this.SMS_Paras, "SMS_Paras", "短信", this.panelSMS, "panelSMS", this.SMS_SeletAll, "SMS_SeletAll", this.SMS_unSeletAll, "SMS_unSeletAll", this.btSMSParaShow, "btSMSParaShow");
+            this.InitParaTab(this.UART_Paras, "UART_Paras", "串口参数", this.panelUART, "panelUART", this.UART_SelectAll, "UART_SelectAll", this.UART_unSelectAll, "UART_unSelectAll", this.btUARTParaShow, "btUARTParaShow");
+            this.InitParaTab(this.NET_Paras, "NET_Paras", "网络", this.panelNET, "panelNET", this.NET_SelectAll, "NET_SelectAll", this.NET_unSelectAll, "NET_unSelectAll", this.btNETParaShow, "btNETParaShow");
+            this.InitParaTab(this.ETH_Paras, "ETH_Paras", "TCP/UDP", this.panelETH, "panelETH", this.ETH_SelectAll, "ETH_SelectAll", this.ETH_unSelectAll, "ETH_unSelectAll", this.btETHParaShow, "btETHParaShow");
+            this.InitParaTab(this.MQTT_Paras, "MQTT_Paras", "MQTT", this.panelMQTT, "panelMQTT", this.MQTT_SelectAll, "MQTT_SelectAll", this.MQTT_unSelectAll, "MQTT_unSelectAll", this.btMQTTParaShow, "btMQTTParaShow");
+            this.InitParaTab(this.SMS_Paras, "SMS_Paras", "短信", this.panelSMS, "panelSMS", this.SMS_SelectAll, "SMS_SelectAll", this.SMS_unSelectAll, "SMS_unSelectAll", this.btSMSParaShow, "btSMSParaShow");
             //
             // updatetabPage
             //
@@ -323,16 +323,16 @@ namespace A600_CAT1_04_debugger
             this.guidpage.Controls.Add(this.panelGuide);
             this.guidpage.Name = "guidpage";
             this.guidpage.Text = "配置向导";
-            this.panelGuide.Controls.Add(this.btzyguide);
+            this.panelGuide.Controls.Add(this.btzyTcpguide);
             this.panelGuide.Controls.Add(this.btzyMqttguide);
             this.panelGuide.Location = new System.Drawing.Point(10, 10);
             this.panelGuide.Name = "panelGuide";
             this.panelGuide.Size = new System.Drawing.Size(620, 200);
-            this.btzyguide.Location = new System.Drawing.Point(20, 20);
-            this.btzyguide.Name = "btzyguide";
-            this.btzyguide.Size = new System.Drawing.Size(250, 40);
-            this.btzyguide.Text = "云平台TCP透传配置向导";
-            this.btzyguide.Click += new System.EventHandler(this.btzyguidetcp_Click);
+            this.btzyTcpguide.Location = new System.Drawing.Point(20, 20);
+            this.btzyTcpguide.Name = "btzyTcpguide";
+            this.btzyTcpguide.Size = new System.Drawing.Size(250, 40);
+            this.btzyTcpguide.Text = "云平台TCP透传配置向导";
+            this.btzyTcpguide.Click += new System.EventHandler(this.btzyguidetcp_Click);
             this.btzyMqttguide.Location = new System.Drawing.Point(20, 80);
             this.btzyMqttguide.Name = "btzyMqttguide";
             this.btzyMqttguide.Size = new System.Drawing.Size(250, 40);

@@ -190,7 +190,7 @@ namespace A600_CAT1_04_debugger
                 return 10;
             }
 
-            string adjstr = envarment_check();
+            string adjstr = environment_check();
             if (adjstr != "")
             {
                 MessageBox.Show(adjstr);
@@ -201,7 +201,7 @@ namespace A600_CAT1_04_debugger
         /// <summary>
         /// 查询信号质量(NETCSQ)。没有可用信号(99，或低于10)时返回一段建议，否则返回""。
         /// </summary>
-        private string envarment_check()
+        private string environment_check()
         {
             uartTxString("AT+NETCSQ=?\r\n");
             string retstr = uartRxLine(new string[2] { "OK", "ERROR" }, 20000);

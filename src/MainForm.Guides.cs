@@ -32,8 +32,8 @@ namespace A600_CAT1_04_debugger
 
             g_cmdBoxUART = new AT_Cmd(at_info, uartTxBytes, uartTxString, uartRxLine, "串口参数");
             g_cmdBoxUART.Parent = panelUART;
-            g_cmdBoxUART.chkSelectAll = UART_SeletAll;
-            g_cmdBoxUART.btUnSelectAll = UART_unSeletAll;
+            g_cmdBoxUART.chkSelectAll = UART_SelectAll;
+            g_cmdBoxUART.btUnSelectAll = UART_unSelectAll;
             g_cmdBoxUART.Location = new Point(20, 0);
             g_cmdBoxUART.Width = panelUART.Width - 40;
             g_cmdBoxUART.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
@@ -42,8 +42,8 @@ namespace A600_CAT1_04_debugger
 
             g_cmdBoxNET = new AT_Cmd(at_info, uartTxBytes, uartTxString, uartRxLine, "网络");
             g_cmdBoxNET.Parent = panelNET;
-            g_cmdBoxNET.chkSelectAll = NET_SeletALL;
-            g_cmdBoxNET.btUnSelectAll = NET_unSeletALL;
+            g_cmdBoxNET.chkSelectAll = NET_SelectAll;
+            g_cmdBoxNET.btUnSelectAll = NET_unSelectAll;
             g_cmdBoxNET.Location = new Point(20, 0);
             g_cmdBoxNET.Width = panelNET.Width - 40;
             g_cmdBoxNET.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
@@ -51,8 +51,8 @@ namespace A600_CAT1_04_debugger
 
             g_cmdBoxETH = new AT_Cmd(at_info, uartTxBytes, uartTxString, uartRxLine, "TCP/UDP");
             g_cmdBoxETH.Parent = panelETH;
-            g_cmdBoxETH.chkSelectAll = ETH_SeletAll;
-            g_cmdBoxETH.btUnSelectAll = ETH_unSeletAll;
+            g_cmdBoxETH.chkSelectAll = ETH_SelectAll;
+            g_cmdBoxETH.btUnSelectAll = ETH_unSelectAll;
             g_cmdBoxETH.Location = new Point(20, 0);
             g_cmdBoxETH.Width = panelETH.Width - 40;
             g_cmdBoxETH.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
@@ -60,8 +60,8 @@ namespace A600_CAT1_04_debugger
 
             g_cmdBoxMQTT = new AT_Cmd(at_info, uartTxBytes, uartTxString, uartRxLine, "MQTT");
             g_cmdBoxMQTT.Parent = panelMQTT;
-            g_cmdBoxMQTT.chkSelectAll = MQTT_SeletAll;
-            g_cmdBoxMQTT.btUnSelectAll = MQTT_unSeletAll;
+            g_cmdBoxMQTT.chkSelectAll = MQTT_SelectAll;
+            g_cmdBoxMQTT.btUnSelectAll = MQTT_unSelectAll;
             g_cmdBoxMQTT.Location = new Point(20, 0);
             g_cmdBoxMQTT.Width = panelMQTT.Width - 40;
             g_cmdBoxMQTT.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
@@ -69,8 +69,8 @@ namespace A600_CAT1_04_debugger
 
             g_cmdBoxSMS = new AT_Cmd(at_info, uartTxBytes, uartTxString, uartRxLine, "SMS");
             g_cmdBoxSMS.Parent = panelSMS;
-            g_cmdBoxSMS.chkSelectAll = SMS_SeletAll;
-            g_cmdBoxSMS.btUnSelectAll = SMS_unSeletAll;
+            g_cmdBoxSMS.chkSelectAll = SMS_SelectAll;
+            g_cmdBoxSMS.btUnSelectAll = SMS_unSelectAll;
             g_cmdBoxSMS.Location = new Point(20, 0);
             g_cmdBoxSMS.Width = panelSMS.Width - 40;
             g_cmdBoxSMS.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
@@ -685,8 +685,8 @@ namespace A600_CAT1_04_debugger
                 return 3;
             }
 
-            // Text from envarment_check is only shown to the user; the method still returns 0.
-            string adjstr = envarment_check();
+            // Text from environment_check is only shown to the user; the method still returns 0.
+            string adjstr = environment_check();
             if (adjstr != "")
             {
                 MessageBox.Show(adjstr);

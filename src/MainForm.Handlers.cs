@@ -16,8 +16,8 @@ namespace A600_CAT1_04_debugger
         {
             Thread.Sleep(1000);
             // This restores the parameter set that MainForm_FormClosed writes to
-            // lastSeletedParamsfile.
-            atfileLoadToboxes(lastSeletedParamsfile);
+            // lastSelectedParamsfile.
+            atfileLoadToboxes(lastSelectedParamsfile);
 		}
 
 		/// <summary>
@@ -560,7 +560,7 @@ namespace A600_CAT1_04_debugger
             tform.ShowDialog();
         }
 
-        private void IntoCmdSeStrip_Click(object sender, EventArgs e)
+        private void IntoCmdSetStrip_Click(object sender, EventArgs e)
         {
             FileStream tFileStream;
 
@@ -687,9 +687,9 @@ namespace A600_CAT1_04_debugger
             str += g_cmdBoxETH.AllParasSave();
             str += g_cmdBoxMQTT.AllParasSave();
 
-            if (File.Exists(lastSeletedParamsfile)) File.Delete(lastSeletedParamsfile);
+            if (File.Exists(lastSelectedParamsfile)) File.Delete(lastSelectedParamsfile);
 
-            tFileStream = new FileStream(lastSeletedParamsfile, FileMode.OpenOrCreate);
+            tFileStream = new FileStream(lastSelectedParamsfile, FileMode.OpenOrCreate);
             tFileStream.Write(Encoding.Default.GetBytes(str), 0, Encoding.Default.GetByteCount(str));
             tFileStream.Close();
             tFileStream.Dispose();
@@ -1010,7 +1010,7 @@ namespace A600_CAT1_04_debugger
 
                 Thread.Sleep(20);
 
-                if (device_update.serach_Device())
+                if (device_update.search_Device())
                 {
                     device_update.update_start();
                 }

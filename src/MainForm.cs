@@ -80,13 +80,13 @@ namespace A600_CAT1_04_debugger
         private Panel panelUT;
         private CheckBox UT_SelectAll;
         private Panel panelUART;
-        private CheckBox UART_SeletAll;
+        private CheckBox UART_SelectAll;
         private Panel panelNET;
-        private CheckBox NET_SeletALL;
+        private CheckBox NET_SelectAll;
         private Panel panelETH;
-        private CheckBox ETH_SeletAll;
+        private CheckBox ETH_SelectAll;
         private Panel panelMQTT;
-        private CheckBox MQTT_SeletAll;
+        private CheckBox MQTT_SelectAll;
         private Button btUARTParaShow;
         private Button btUTParaShow;
         private Button btNETParaShow;
@@ -99,10 +99,10 @@ namespace A600_CAT1_04_debugger
         private Button btReset;
         private Button btIntoCmd;
         private Button UT_unSelectAll;
-        private Button UART_unSeletAll;
-        private Button NET_unSeletALL;
-        private Button ETH_unSeletAll;
-        private Button MQTT_unSeletAll;
+        private Button UART_unSelectAll;
+        private Button NET_unSelectAll;
+        private Button ETH_unSelectAll;
+        private Button MQTT_unSelectAll;
         private ToolStripMenuItem 设备ToolStripMenuItem;
         private ToolStripMenuItem IntoCmdSetStrip;
         private string nowATPwd;
@@ -129,7 +129,7 @@ namespace A600_CAT1_04_debugger
         Label labelManSendCnt;
 
         bool rxlogstate;
-        string lastSeletedParamsfile;
+        string lastSelectedParamsfile;
         Label labelRcvCnt;
         int rcvCnt;
         private Label labelVersion;
@@ -151,10 +151,10 @@ namespace A600_CAT1_04_debugger
         int mousePx;
         int mousePy;
         private TabPage SMS_Paras;
-        private Button SMS_unSeletAll;
+        private Button SMS_unSelectAll;
         private Button btSMSParaShow;
         private Panel panelSMS;
-        private CheckBox SMS_SeletAll;
+        private CheckBox SMS_SelectAll;
         private TabPage updatetabPage;
         private ProgressBar progressUpdate;
         private ProgressBar progressBar1;
@@ -177,14 +177,14 @@ namespace A600_CAT1_04_debugger
         updater device_update;
         private TabPage guidpage;
         private Button btzyMqttguide;
-        private Button btzyguide;
+        private Button btzyTcpguide;
         private Panel panelGuide;
         private Button btOneNetguide;
         private Button btAliyunguide;
         zyguidetcp_cfg_paras zyguidetcp_paras;
         zyguidemqtt_cfg_paras zyguidemqtt_paras;
-        Aliyunguidemqtt_cfg_paras btAliyunguide_paras;
-        OneNetguidemqtt_cfg_paras btOneNetguide_paras;
+        Aliyunguidemqtt_cfg_paras aliyunguide_paras;
+        OneNetguidemqtt_cfg_paras oneNetguide_paras;
 
         private void NowATPwdToolStripMenuItem_Click(object sender, EventArgs e)
         {

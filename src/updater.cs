@@ -48,7 +48,7 @@ namespace A600_CAT1_04_debugger
             this.code = code;
         }
 
-        public bool serach_Device()
+        public bool search_Device()
         {
             Dbg_cb("正在查找设备...\r\n");
 

@@ -18,17 +18,17 @@ public class DialogTests
             Assert.Equal("888888", app.Get<string>("nowATPwd"));
 
             string flag = Path.Combine(app.Dir, "intocmdflg.ini");
-            app.Post("IntoCmdSeStrip_Click");
+            app.Post("IntoCmdSetStrip_Click");
             App.Input("3C2D3G");
             Assert.Equal("格式错误！", App.Message());
-            app.Post("IntoCmdSeStrip_Click");
+            app.Post("IntoCmdSetStrip_Click");
             App.Input(new string('A', 34));
             Assert.Equal("超出最大长度！", App.Message());
             Assert.Equal("", File.ReadAllText(flag));
-            app.Post("IntoCmdSeStrip_Click");
+            app.Post("IntoCmdSetStrip_Click");
             App.Input(new string('A', 32));
             Assert.Equal(new string('A', 32), File.ReadAllText(flag));
-            app.Post("IntoCmdSeStrip_Click");
+            app.Post("IntoCmdSetStrip_Click");
             App.Input("3C2D3E");
             Assert.Equal("3C2D3E", File.ReadAllText(flag));
 

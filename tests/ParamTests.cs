@@ -36,9 +36,9 @@ public class ParamTests
             Assert.Equal("请先打开串口！", App.Message());
             app.OpenPort();
 
-            app.Ui(() => app.Get<CheckBox>("UART_SeletAll").Checked = true);
+            app.Ui(() => app.Get<CheckBox>("UART_SelectAll").Checked = true);
             Assert.True(box.Controls.OfType<CheckBox>().Where(c => c.Visible).All(c => c.Checked));
-            app.Ui(() => app.Get<Button>("UART_unSeletAll").PerformClick());
+            app.Ui(() => app.Get<Button>("UART_unSelectAll").PerformClick());
             Assert.True(box.Controls.OfType<CheckBox>().All(c => !c.Checked));
 
             app.Ui(() =>

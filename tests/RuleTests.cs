@@ -88,7 +88,7 @@ public class RuleTests
         up.Dbg_cb = s => log.Append(s);
         up.progress_cb = (max, n) => progress.Add(n * 100 / max);
 
-        Assert.True(up.serach_Device());
+        Assert.True(up.search_Device());
         Assert.Equal(Encoding.UTF8.GetBytes("123456789012V1"), frames[0].Skip(5).Take(14).ToArray());
         up.update_start();
         Assert.Equal(new[] { 33, 66 }, progress);
@@ -106,7 +106,7 @@ public class RuleTests
             using (var app = new App("--set NETCSQ=" + csq))
             {
                 app.OpenPort();
-                string advice = (string)app.Call("envarment_check");
+                string advice = (string)app.Call("environment_check");
                 Assert.Equal(csq == "9", advice.Contains("信号太弱"));
             }
         }
