@@ -5,7 +5,7 @@ using System.Timers;
 
 namespace A600_CAT1_04_debugger
 {
-public partial class MainForm : System.Windows.Forms.Form
+public partial class MainForm : Form
 {
     /// <summary>
     /// The constructor sets every field to a known starting value and builds the command table. It
@@ -646,10 +646,10 @@ public partial class MainForm : System.Windows.Forms.Form
         admstateform = new DialogForm("", "", 100);
         // The four guide parameter holders are created before InitializeComponent and defaultInit,
         // so both of those can read them without a null check.
-        zyguidetcp_paras = new MainForm.zyguidetcp_cfg_paras();
-        zyguidemqtt_paras = new MainForm.zyguidemqtt_cfg_paras();
-        aliyunguide_paras = new MainForm.Aliyunguidemqtt_cfg_paras();
-        oneNetguide_paras = new MainForm.OneNetguidemqtt_cfg_paras();
+        zyguidetcp_paras = new zyguidetcp_cfg_paras();
+        zyguidemqtt_paras = new zyguidemqtt_cfg_paras();
+        aliyunguide_paras = new Aliyunguidemqtt_cfg_paras();
+        oneNetguide_paras = new OneNetguidemqtt_cfg_paras();
 
         // The InitializeComponent() call is required for Windows Forms designer support.
         InitializeComponent();

@@ -102,7 +102,6 @@ namespace A600_CAT1_04_debugger
         /// </summary>
         private int bootTxBytes(byte[] tBytes, int cnt)
         {
-            String str = System.Text.Encoding.Default.GetString(tBytes);
             int res = uart.TxBytes(tBytes, 0, cnt);
 
             return res;
@@ -279,8 +278,6 @@ namespace A600_CAT1_04_debugger
         /// </summary>
         private bool admdel(string cmd, string admitm)
         {
-            List<string> admstring = new List<string>();
-
             uartTxString("AT+" + cmd + "=DEL," + "\"" + admitm + "\"" + "\r\n");
 
             string reci = uartRxLine(new string[2] { "OK", "ERROR" }, 1000);
@@ -397,7 +394,6 @@ namespace A600_CAT1_04_debugger
                 "    下面这些串口参数需要和用户设备保持一致才能保证通讯正常，用户必须查阅自己的设备串口参数后输入！",
                 new string[2] { "上一步", "下一步" });
 
-            form_switch fm_table = fm2;
             // Each entry is a label followed by newline-separated choices for a combo control;
             // text controls carry only the label. para_txt, paractl and para_val must stay aligned
             // by index.
@@ -418,7 +414,7 @@ namespace A600_CAT1_04_debugger
 
             // f2_res[0] is the pressed button, or "" when the form closes without one.
             // f2_res[1..6] follow the order of para_txt.
-            string[] f2_res = fm_table.ShowDialog(para_txt, paractl, para_val);
+            string[] f2_res = fm2.ShowDialog(para_txt, paractl, para_val);
             if (f2_res[0] == "")
             {
                 return;
@@ -437,7 +433,6 @@ namespace A600_CAT1_04_debugger
 
             line3:
             form_switch fm3 = new form_switch("平台设备信息", "    添加泽耀云设备信息。\r\n    用户需要将数据通道与指定的泽耀云设备进行绑定，从而实现云平台与当前数据通道所对应的串口进行数据交换。", new string[2] { "上一步", "下一步" });
-            fm_table = fm3;
 
             string[] para_txt3 = { "用户名\n", "设备编号\n", "设备密码\n" };
             paractl = new CtlType[] { CtlType.ctltype_text,
@@ -449,7 +444,7 @@ namespace A600_CAT1_04_debugger
                 zyguidetcp_paras.dev_key};
 
             // f3_res[1..3] follow the order of para_txt3.
-            string[] f3_res = fm_table.ShowDialog(para_txt3, paractl, para_val3);
+            string[] f3_res = fm3.ShowDialog(para_txt3, paractl, para_val3);
             if (f3_res[0] == "")
             {
                 return;
@@ -737,7 +732,6 @@ namespace A600_CAT1_04_debugger
                 "    下面这些串口参数需要和用户设备保持一致才能保证通讯正常，用户必须查阅自己的设备串口参数后输入！",
                 new string[2] { "上一步", "下一步" });
 
-            form_switch fm_table = fm2;
             string[] para_txt = { "波特率\n115200\n1200\n2400\n4800\n9600\n19200\n38400\n57600\n230400\n", "数据位\n7\n8\n", "停止位\n1\n2\n", "校验位\n无校验\n奇校验\n偶校验\n", "打包长度\n", "打包时间\n" };
             CtlType[] paractl = { CtlType.ctltype_comb,
                 CtlType.ctltype_comb,
@@ -753,7 +747,7 @@ namespace A600_CAT1_04_debugger
                 zyguidemqtt_paras.paklen,
                 zyguidemqtt_paras.paktim};
 
-            string[] f2_res = fm_table.ShowDialog(para_txt, paractl, para_val);
+            string[] f2_res = fm2.ShowDialog(para_txt, paractl, para_val);
             if (f2_res[0] == "")
             {
                 return;
@@ -770,7 +764,6 @@ namespace A600_CAT1_04_debugger
             zyguidemqtt_paras.paktim = f2_res[6];
 
             form_switch fm3 = new form_switch("平台设备信息", "    添加泽耀云设备信息。\r\n    用户需要将数据通道与指定的泽耀云设备进行绑定，从而实现云平台与当前数据通道所对应的串口进行数据交换。", new string[2] { "上一步", "下一步" });
-            fm_table = fm3;
 
             string[] para_txt3 = { "用户名\n", "设备编号\n", "设备密码\n" };
             paractl = new CtlType[] { CtlType.ctltype_text,
@@ -781,7 +774,7 @@ namespace A600_CAT1_04_debugger
                 zyguidemqtt_paras.dev_num,
                 zyguidemqtt_paras.dev_key};
 
-            string[] f3_res = fm_table.ShowDialog(para_txt3, paractl, para_val3);
+            string[] f3_res = fm3.ShowDialog(para_txt3, paractl, para_val3);
             if (f3_res[0] == "")
             {
                 return;

@@ -180,7 +180,6 @@ namespace A600_CAT1_04_debugger
 
         private void LoadAllParasTripItem_Click(object sender, EventArgs e)
         {
-            int tcnt = 0;  
             if (uart.port.IsOpen == false)
             {
                 messagebox_show("请先打开串口！");
@@ -659,15 +658,13 @@ namespace A600_CAT1_04_debugger
         {
             FileStream tFileStream;
 
-            string[] temp = sender;
-
             // Only a single-element array is written. Any other length leaves the file untouched,
             // and the method always returns null.
-            if (temp.Length == 1)
+            if (sender.Length == 1)
             {
                 tFileStream = new FileStream("intocmdflg.ini", FileMode.OpenOrCreate);
                 tFileStream.SetLength(0);
-                tFileStream.Write(Encoding.Default.GetBytes(temp[0]), 0, temp[0].Length);
+                tFileStream.Write(Encoding.Default.GetBytes(sender[0]), 0, sender[0].Length);
                 tFileStream.Close();
                 tFileStream.Dispose();
             }
@@ -959,7 +956,7 @@ namespace A600_CAT1_04_debugger
             update.ProgressUpdate(progressUpdate, max, progress);
             // The percentage uses integer division. For example, progress 50 of max 200 shows
             // "25%".
-            update.UpdateText(labelUpdateBFB, (((progress * 100) / max)).ToString() + "%");
+            update.UpdateText(labelUpdateBFB, (progress * 100 / max).ToString() + "%");
         }
 
         private void btUpdateStart_Click(object sender, EventArgs e)
@@ -1201,7 +1198,6 @@ namespace A600_CAT1_04_debugger
                             string temp;
                             int tlen;
 
-                            string tmd5;
                             index = tstr.IndexOf("DataSize:");
 
                             // 9 is the length of "DataSize:".
@@ -1218,9 +1214,7 @@ namespace A600_CAT1_04_debugger
                             // MD5 seen is kept.
                             len = len + tlen;
 
-                            tmd5 = tstr.Substring(index + 5).TrimEnd();
-
-                            md5 = tmd5;
+                            md5 = tstr.Substring(index + 5).TrimEnd();
                         }
                     }
 
