@@ -79,7 +79,7 @@ namespace A600_CAT1_04_debugger
             this.progressBar1 = new System.Windows.Forms.ProgressBar();
             this.txtUpdateState = new System.Windows.Forms.TextBox();
             this.btClearUpdateState = new System.Windows.Forms.Button();
-            this.guidpage = new System.Windows.Forms.TabPage();
+            this.guidePage = new System.Windows.Forms.TabPage();
             this.panelGuide = new System.Windows.Forms.Panel();
             this.btzyTcpguide = new System.Windows.Forms.Button();
             this.btzyMqttguide = new System.Windows.Forms.Button();
@@ -94,7 +94,7 @@ namespace A600_CAT1_04_debugger
             this.combStop = new System.Windows.Forms.ComboBox();
             this.labelParity = new System.Windows.Forms.Label();
             this.combParity = new System.Windows.Forms.ComboBox();
-            this.btSearchDev = new System.Windows.Forms.Button();
+            this.btOpenPort = new System.Windows.Forms.Button();
             this.btSearchParas = new System.Windows.Forms.Button();
             this.btSetParas = new System.Windows.Forms.Button();
             this.btReset = new System.Windows.Forms.Button();
@@ -232,7 +232,7 @@ namespace A600_CAT1_04_debugger
             this.tabParaBoxes.Controls.Add(this.MQTT_Paras);
             this.tabParaBoxes.Controls.Add(this.SMS_Paras);
             this.tabParaBoxes.Controls.Add(this.updatetabPage);
-            this.tabParaBoxes.Controls.Add(this.guidpage);
+            this.tabParaBoxes.Controls.Add(this.guidePage);
             this.tabParaBoxes.Location = new System.Drawing.Point(5, 30);
             this.tabParaBoxes.Name = "tabParaBoxes";
             this.tabParaBoxes.SelectedIndex = 0;
@@ -318,11 +318,11 @@ namespace A600_CAT1_04_debugger
             this.btClearUpdateState.Text = "清空日志";
             this.btClearUpdateState.Click += new System.EventHandler(this.btClearUpdateState_Click);
             //
-            // guidpage
+            // guidePage
             //
-            this.guidpage.Controls.Add(this.panelGuide);
-            this.guidpage.Name = "guidpage";
-            this.guidpage.Text = "配置向导";
+            this.guidePage.Controls.Add(this.panelGuide);
+            this.guidePage.Name = "guidePage";
+            this.guidePage.Text = "配置向导";
             this.panelGuide.Controls.Add(this.btzyTcpguide);
             this.panelGuide.Controls.Add(this.btzyMqttguide);
             this.panelGuide.Location = new System.Drawing.Point(10, 10);
@@ -351,7 +351,7 @@ namespace A600_CAT1_04_debugger
             this.transmitBox.Controls.Add(this.combStop);
             this.transmitBox.Controls.Add(this.labelParity);
             this.transmitBox.Controls.Add(this.combParity);
-            this.transmitBox.Controls.Add(this.btSearchDev);
+            this.transmitBox.Controls.Add(this.btOpenPort);
             this.transmitBox.Location = new System.Drawing.Point(665, 30);
             this.transmitBox.Name = "transmitBox";
             this.transmitBox.Size = new System.Drawing.Size(425, 120);
@@ -361,10 +361,10 @@ namespace A600_CAT1_04_debugger
             this.InitPortRow(this.labelData, "labelData", "数据位", this.combData, "combData", 10, 52);
             this.InitPortRow(this.labelStop, "labelStop", "停止位", this.combStop, "combStop", 215, 52);
             this.InitPortRow(this.labelParity, "labelParity", "校验位", this.combParity, "combParity", 10, 84);
-            this.btSearchDev.Location = new System.Drawing.Point(265, 82);
-            this.btSearchDev.Name = "btSearchDev";
-            this.btSearchDev.Size = new System.Drawing.Size(145, 27);
-            this.btSearchDev.Text = "打开串口";
+            this.btOpenPort.Location = new System.Drawing.Point(265, 82);
+            this.btOpenPort.Name = "btOpenPort";
+            this.btOpenPort.Size = new System.Drawing.Size(145, 27);
+            this.btOpenPort.Text = "打开串口";
             //
             // btSearchParas, btSetParas, btReset, btIntoCmd
             //

@@ -16,7 +16,7 @@ namespace A600_CAT1_04_debugger
         /// </summary>
         void defaultInit()
         {
-            uart = new UartControl(combCom, combBaud, combData, combStop, combParity, btSearchDev);
+            uart = new UartControl(combCom, combBaud, combData, combStop, combParity, btOpenPort);
             uart.g_rcv_cb = uart_rcv_cb;
             uart.txBox = txtTxLog;
             uart.rcvBox = txtRxLog;

@@ -567,26 +567,26 @@ namespace A600_CAT1_04_debugger
             // stored yet, so the prompt shows "3C2D3E" as the default.
             tFileStream = new FileStream("intocmdflg.ini", FileMode.OpenOrCreate);
 
-            DialogForm idform;
+            DialogForm flgform;
             if (tFileStream.Length == 0)
             {
-                idform = new DialogForm("设置进入配置模式的标志", "请输入进入配置模式的标志(十六进制字符串格式,最长16bytes)：", "3C2D3E");
+                flgform = new DialogForm("设置进入配置模式的标志", "请输入进入配置模式的标志(十六进制字符串格式,最长16bytes)：", "3C2D3E");
             }
             else
             {
                 Byte[] filecontent = new Byte[tFileStream.Length];
                 tFileStream.Read(filecontent, 0, filecontent.Length);
                 string tstr = Encoding.Default.GetString(filecontent);
-                idform = new DialogForm("设置进入配置模式的标志", "请输入进入配置模式的标志(十六进制字符串格式,最长16bytes)：", tstr);
+                flgform = new DialogForm("设置进入配置模式的标志", "请输入进入配置模式的标志(十六进制字符串格式,最长16bytes)：", tstr);
             }
-            idform.ShowDialog();
+            flgform.ShowDialog();
             // An empty answer leaves the stored flag unchanged.
-            if (idform.outText != "")
+            if (flgform.outText != "")
             {
-                if (strHandle.DetectHex(idform.outText, false))
+                if (strHandle.DetectHex(flgform.outText, false))
                 {
                     // 32 hex characters correspond to the 16-byte limit given in the prompt.
-                    if (idform.outText.Length > 32)
+                    if (flgform.outText.Length > 32)
                     {
                         messagebox_show("超出最大长度！");
                     }
@@ -595,7 +595,7 @@ namespace A600_CAT1_04_debugger
                         // The file is truncated before writing so a shorter flag leaves no leftover
                         // characters from the previous one.
                         tFileStream.SetLength(0);
-                        tFileStream.Write(Encoding.Default.GetBytes(idform.outText), 0, idform.outText.Length);
+                        tFileStream.Write(Encoding.Default.GetBytes(flgform.outText), 0, flgform.outText.Length);
                     }
                 }
                 else

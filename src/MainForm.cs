@@ -35,7 +35,7 @@ namespace A600_CAT1_04_debugger
 
         private GroupBox transmitBox;
 
-        private Button btSearchDev;
+        private Button btOpenPort;
 
         private ComboBox combParity;
 
@@ -175,7 +175,7 @@ namespace A600_CAT1_04_debugger
         int manSendCnt;
         System.Timers.Timer mainSendTimer;
         updater device_update;
-        private TabPage guidpage;
+        private TabPage guidePage;
         private Button btzyMqttguide;
         private Button btzyTcpguide;
         private Panel panelGuide;

@@ -172,7 +172,7 @@ public sealed class App : IDisposable
         Ui(() =>
         {
             Get<ComboBox>("combCom").Text = PortPath;
-            Get<Button>("btSearchDev").PerformClick();
+            Get<Button>("btOpenPort").PerformClick();
         });
         Assert.True(Get<UartControl>("uart").port.IsOpen);
     }
@@ -326,7 +326,7 @@ public sealed class App : IDisposable
             // Closed as the user closes it, so that the reading thread has stopped before the form goes.
             if (Get<UartControl>("uart").port.IsOpen)
             {
-                Get<Button>("btSearchDev").PerformClick();
+                Get<Button>("btOpenPort").PerformClick();
             }
             Form.Dispose();
         });

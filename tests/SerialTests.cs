@@ -11,7 +11,7 @@ public class SerialTests
         using (var app = new App())
         {
             app.OpenPort();
-            Assert.Equal("关闭串口", app.Text("btSearchDev"));
+            Assert.Equal("关闭串口", app.Text("btOpenPort"));
             app.Ui(() =>
             {
                 app.Get<TabControl>("tabLog").SelectedTab = app.Get<TabPage>("manSendtabPage");
@@ -29,9 +29,9 @@ public class SerialTests
             app.Ui(() => app.Get<Button>("btClearTxLog").PerformClick());
             Assert.Equal("", app.Text("txtTxLog"));
 
-            app.Ui(() => app.Get<Button>("btSearchDev").PerformClick());
+            app.Ui(() => app.Get<Button>("btOpenPort").PerformClick());
             Assert.False(app.Get<UartControl>("uart").port.IsOpen);
-            Assert.Equal("打开串口", app.Text("btSearchDev"));
+            Assert.Equal("打开串口", app.Text("btOpenPort"));
             app.Post("btManSend_Click");
             Assert.Equal("请先打开串口！", App.Message());
         }

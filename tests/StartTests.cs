@@ -13,7 +13,7 @@ public class StartTests
             var tabs = app.Get<TabControl>("tabParaBoxes");
             string[] names = null;
             app.Ui(() => names = tabs.TabPages.Cast<TabPage>().Select(t => t.Name).ToArray());
-            Assert.Equal(new[] { "UT_Paras", "UART_Paras", "NET_Paras", "ETH_Paras", "MQTT_Paras", "SMS_Paras", "updatetabPage", "guidpage" }, names);
+            Assert.Equal(new[] { "UT_Paras", "UART_Paras", "NET_Paras", "ETH_Paras", "MQTT_Paras", "SMS_Paras", "updatetabPage", "guidePage" }, names);
             foreach (var box in new[] { "g_cmdBoxUT", "g_cmdBoxUART", "g_cmdBoxNET", "g_cmdBoxETH", "g_cmdBoxMQTT", "g_cmdBoxSMS" })
             {
                 Assert.IsType<Panel>(app.Get<AT_Cmd>(box).Parent);
